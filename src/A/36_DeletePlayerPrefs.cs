@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class DeletePlayerPrefs :MonoBehaviour 
+{
+	// Use this for initialization
+	void Start () 
+	{
+		PlayerPrefs.DeleteAll();
+		return;
+	}
+}

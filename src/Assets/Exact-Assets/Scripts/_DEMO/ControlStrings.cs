@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Rewired;
+
+//***DEPRECIATED***
+
+public class ControlStrings : MonoBehaviour
+{
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ClearEverythingAndDie : MonoBehaviour
+{
+
+	public void OnButtonPress()
+	{
+		PlayerPrefs.DeleteAll();
+		Application.Quit();
+	}
+}

@@ -1,0 +1,3 @@
+public static class App {
+    public static string Name = "Garrison: Archangel";
+}

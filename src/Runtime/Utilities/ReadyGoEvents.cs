@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class ReadyGoEvents : MonoBehaviour
+{
+	public void PlayReadyVO()
+	{
+		GameMain.Announcer.CalloutReady();
+	}
+
+	public void PlayGoVO()
+	{
+		GameMain.Announcer.CalloutGo();
+	}
+}

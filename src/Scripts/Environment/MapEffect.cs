@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class MapEffect : MonoBehaviour
+{
+    public virtual void ApplyMapEffects()
+    {
+
+    }
+}

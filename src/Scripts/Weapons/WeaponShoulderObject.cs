@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class WeaponShoulderObject : MonoBehaviour
+{
+    public Transform firingPort;
+    public ParticleSystem firingParticle;
+}

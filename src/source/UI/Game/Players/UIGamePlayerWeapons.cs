@@ -1,0 +1,12 @@
+using UnityEngine;
+
+using RewiredConsts;
+
+public class UIGamePlayerWeapons : MonoBehaviour
+{
+    public RectTransform weaponUIRoot;
+
+    public void Initialize(PlayerWeapon playerWeapon)
+    {
+    }
+}

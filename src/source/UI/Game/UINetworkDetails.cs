@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class UINetworkDetails : MonoBehaviour
+{
+    public Text displayPing;
+
+    void Update()
+    {
+    }
+}
