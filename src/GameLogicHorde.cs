@@ -88,7 +88,7 @@ namespace Game
 
 			gamePlayers.DelayedLockon ();
 		}
-		public virtual void ObservePlayer(LocalPlayer player)
+		public override void ObservePlayer(LocalPlayer player)
 		{
 			PlayerHealth hp = player.GetComponent<PlayerHealth> ();
 
@@ -109,7 +109,7 @@ namespace Game
 			}
 		}
 
-		public virtual void FinishGame()
+		public override void FinishGame()
 		{
 			FindWinners();
 
@@ -133,12 +133,12 @@ namespace Game
 			GameMain.MapBounds.SetEnabled (false); 
 		}
 
-		public virtual void FindWinners()
+		public override void FindWinners()
 		{
 
 		}
 
-		public virtual List<int> GetWinningTeams()
+		public override List<int> GetWinningTeams()
 		{
 			return null;
 		}

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Archangel.SmashScreen;
 
 public class LoadoutGrade : ScriptableObject
 {

@@ -15,7 +15,7 @@ namespace Game
         {
             gamePlayers = GetComponent<GamePlayers>();
 
-            GameSession.Instance.singlePlayerMechProfile = GameSession.Instance.GetMechProfile(0);
+            GameSession.Instance.singlePlayerMechProfile = GameSession.Instance.GetMechProfile(1);
 
             survivalLevelTracker = gameObject.AddComponent<SurvivalLevelTracker>();
             survivalLevelTracker.Initialize();
@@ -52,7 +52,7 @@ namespace Game
             gamePlayers.DelayedLockon();
         }
 
-        virtual public void ObservePlayer(LocalPlayer player)
+        override public void ObservePlayer(LocalPlayer player)
         {
             PlayerHealth playerHealth = player.GetComponent<PlayerHealth>();
 
@@ -73,7 +73,7 @@ namespace Game
             }
         }
 
-        virtual public void FinishGame()
+        override public void FinishGame()
         {
             FindWinners();
             List<LocalPlayer> players = GameMain.Players.GetAllPlayers();
@@ -93,11 +93,11 @@ namespace Game
             GameMain.MapBounds.SetEnabled(false);
         }
 
-        virtual public void FindWinners()
+        override public void FindWinners()
         {
         }
 
-        virtual public List<int> GetWinningTeams()
+        override public List<int> GetWinningTeams()
         {
             return null;
         }

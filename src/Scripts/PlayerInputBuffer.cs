@@ -33,7 +33,7 @@ public class PlayerInputBuffer : MonoBehaviour {
 			if (!playerAnimation.canBlendAnimations) {
 				return;
 			}
-			if (playerMovement.movementState != PlayerMovement.MovementState.Grounded) {
+			if (playerMovement.movementState != PlayerMovement.MovementState.Neutral) {
 				return;
 			}
 
@@ -72,7 +72,7 @@ public class PlayerInputBuffer : MonoBehaviour {
 			return false;
 		}
 
-		if (playerMovement.movementState == PlayerMovement.MovementState.Grounded && playerAnimation.canBlendAnimations) {
+		if (playerMovement.movementState == PlayerMovement.MovementState.Neutral && playerAnimation.canBlendAnimations) {
 			return false;
 		}
 
@@ -95,7 +95,7 @@ public class PlayerInputBuffer : MonoBehaviour {
             return false;
         }
 
-        if (playerMovement.movementState == PlayerMovement.MovementState.Grounded && playerAnimation.canBlendAnimations) {
+        if (playerMovement.movementState == PlayerMovement.MovementState.Neutral && playerAnimation.canBlendAnimations) {
             return false;
         }
 

@@ -464,7 +464,7 @@ public class GameMain : MonoBehaviour
 		{
 			Preloader.Instance.LoadScene( "SceneTitle" );
 		}
-		else if( GameSession.Instance.gameType == GameType.Custom )
+		else if( GameSession.Instance.gameType == GameType.CustomGame )
 		{
 			Preloader.Instance.LoadScene( "SceneCustomGame" );
 		}

@@ -46,7 +46,7 @@ public static class MechStatsCalculator
         {
             get
             {
-                return (weight / strengthBase).RoundTo2DecimalPlaces();
+                return Utility.RoundTo2DecimalPlaces(weight / strengthBase);
             }
         }
 
@@ -289,7 +289,7 @@ public static class MechStatsCalculator
         if (!calculatedStats.overweight)
         {
             calculatedStats.meleeDamageBonusAbsolute = calculatedStats.strengthBase / 100;
-            calculatedStats.meleeDamageBonusRelative = (1 - (calculatedStats.weight / calculatedStats.strengthBase)).RoundTo2DecimalPlaces();
+            calculatedStats.meleeDamageBonusRelative = Utility.RoundTo2DecimalPlaces(1 - (calculatedStats.weight / calculatedStats.strengthBase));
         }
     }
 }

@@ -78,7 +78,7 @@ public class GarageMechEquipMenu : MonoBehaviour
 
     public void ShowPartListIndex(int index)
     {
-        int bodyTabCount = 3;
+        int bodyTabCount = 4;
 
         if (index < bodyTabCount)
         {

@@ -92,7 +92,7 @@ public class GarageMechPreview : MonoBehaviour
         equipEvaluator.SetTarget(targetMechIndex);
         gestureMenu.SetTarget(targetMechIndex);
         winPoseMenu.SetTarget(targetMechIndex);
-        statsDisplay.UpdatePreviewProfile();
+        statsDisplay.UpdatePreviewProfile(null);
         statsDisplay.UpdateStats();
     }
 

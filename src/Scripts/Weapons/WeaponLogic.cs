@@ -1,9 +1,6 @@
 using UnityEngine;
 
-using RapidEditor;
 
-using Video.Framework;
-using Video.Framework.Shared;
 
 [RequireComponent (typeof (WeaponBase))]
 public class WeaponLogic : WeaponComponent

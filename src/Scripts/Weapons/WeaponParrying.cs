@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using Video.Framework;
 
 public class WeaponParrying : WeaponComponent
 {

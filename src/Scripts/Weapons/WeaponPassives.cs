@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using Video.Framework.Shared;
 
 [RequireComponent (typeof (WeaponBase))]
 public class WeaponPassives : WeaponComponent

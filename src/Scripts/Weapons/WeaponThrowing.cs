@@ -1,8 +1,6 @@
 using UnityEngine;
 
-using RapidEditor;
 
-using Video.Framework;
 
 [RequireComponent (typeof (WeaponProjectileBoomerang))]
 public class WeaponThrowing : WeaponComponent

@@ -3,7 +3,6 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 
-using RapidEditor;
 
 public class WeaponUIAnimation : MonoBehaviour
 {

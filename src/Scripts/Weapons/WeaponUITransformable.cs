@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Video.Framework;
 
 public class WeaponUITransformable : WeaponUI
 {

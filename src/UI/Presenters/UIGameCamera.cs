@@ -509,7 +509,7 @@ public class UIGameCamera : MonoBehaviour {
 				Quaternion qRot;
 
 				if (followTarget.GetComponent<PlayerAnimation> ().canPredict) {
-					qRot = Quaternion.LookRotation (Utility.GetPredictiveAim(followTarget.GetComponent<Rigidbody>(), 100.0f, lockTarget.GetComponent<Rigidbody>()) - followTarget.position);
+					qRot = Quaternion.LookRotation (Utility.GetPredictiveAim(followTarget.GetComponent<Rigidbody>(), 100.0f, lockTarget.GetComponent<Rigidbody>(), Mathf.Infinity) - followTarget.position);
 				} else { // Outside the environment, don't do anything that's too predictive.
 					qRot = Quaternion.LookRotation (lockTarget.position - followTarget.position);
 				}

@@ -2,7 +2,6 @@ using UnityEngine;
 using Rewired;
 using System.Collections;
 using System.Collections.Generic;
-using UnityStandardAssets.ImageEffects;
 using Game;
 
 public class BaseAI : MonoBehaviour
@@ -1184,7 +1183,7 @@ public class BaseAI : MonoBehaviour
     /// <param name="weapon"></param>
     public void UseWeapon(WeaponBase weapon)
     {
-        if (weapon.gameObject.GetComponent<WeaponControl>().controlType == WeaponControl.Type.OneShotAction)
+        if (weapon.gameObject.GetComponent<WeaponControl>().controlType == WeaponControl.Type.OneShot)
         {
             UseOneShotWeapon(weapon);
         }

@@ -599,6 +599,7 @@ namespace Game {
             RegisterPlayer(localPlayerObject, playerNetwork.playerNumber);
 
             GameSession.Instance.SetComputerLevel(playerNetwork.playerNumber, hordeMechPreset.computerLevel);
+            GameSession.Instance.SetMechProfile(playerNetwork.playerNumber, hordeMechPreset.basePreset.ToMechProfile());
         }
 
         /*****************************************************

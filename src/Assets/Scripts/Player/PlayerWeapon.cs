@@ -1109,7 +1109,7 @@ public class PlayerWeapon : MonoBehaviour
 		}
 
 		int num = UnityEngine.Random.Range(0, rangedWeaponPool.Count);
-		if (rangedWeaponPool[num].GetComponent<WeaponControl>().controlType == WeaponControl.Type.TriggerInstant)
+		if (rangedWeaponPool[num].GetComponent<WeaponControl>().controlType == WeaponControl.Type.OneShot)
 		{
 			SetActiveWeapon(rangedWeaponPool[num]);
 			OnPressWeapon(rangedWeaponPool[num], activeWeapon);

@@ -227,15 +227,15 @@ public class MechProfileWeapon
         mechProfileWeapon.LoadColor(jsonObject, "left_color", ref mechProfileWeapon.leftColor);
 
         // Right arm
-        mechProfileWeapon.LoadWeapon(jsonObject, "right", ref mechProfileWeapon.right, WeaponEquipType.Hands, Data.Instance.MechPresets.defaultBot.leftWeaponId);
+        mechProfileWeapon.LoadWeapon(jsonObject, "right", ref mechProfileWeapon.right, WeaponEquipType.Hands, Data.Instance.MechPresets.defaultBot.rightWeaponId);
         mechProfileWeapon.LoadColor(jsonObject, "right_color", ref mechProfileWeapon.rightColor);
 
         // Shoulder
-        mechProfileWeapon.LoadWeapon(jsonObject, "shoulder", ref mechProfileWeapon.shoulder, WeaponEquipType.Shoulder, Data.Instance.MechPresets.defaultBot.leftWeaponId);
+        mechProfileWeapon.LoadWeapon(jsonObject, "shoulder", ref mechProfileWeapon.shoulder, WeaponEquipType.Shoulder, Data.Instance.MechPresets.defaultBot.shoulderWeaponId);
         mechProfileWeapon.LoadColor(jsonObject, "shoulder_color", ref mechProfileWeapon.shoulderColor);
 
         // Back
-        mechProfileWeapon.LoadWeapon(jsonObject, "back", ref mechProfileWeapon.back, WeaponEquipType.Back, Data.Instance.MechPresets.defaultBot.leftWeaponId);
+        mechProfileWeapon.LoadWeapon(jsonObject, "back", ref mechProfileWeapon.back, WeaponEquipType.Back, Data.Instance.MechPresets.defaultBot.backWeaponId);
         mechProfileWeapon.LoadColor(jsonObject, "back_color", ref mechProfileWeapon.backColor);
 
         // Internal

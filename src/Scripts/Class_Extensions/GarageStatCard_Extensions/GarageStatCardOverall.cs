@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Rewired.UI.ControlMapper;
 using Rewired;
-using TMPro;
 
 public class GarageStatCardOverall : GarageStatCard 
 {

@@ -1,9 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using Rewired.UI.ControlMapper;
 using Rewired;
-using TMPro;
 
 public class GarageStatCardPart : GarageStatCard 
 {	

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Rewired;
 using System;
-using TMPro;
 
 public class CustomGamePlayerSettingPanel : MonoBehaviour
 {

@@ -138,7 +138,7 @@ public class GarageItemButton : MonoBehaviour, IPointerEnterHandler, IPointerExi
 
     void OnClick()
     {
-        if (equipMenu.menuType == GarageMechEquipMenu.MenuType.Head)
+        if (equipMenu.menuType == GarageMechEquipMenu.MenuType.BodyHead)
         {
             equipEvaluator.EquipHead(equippable);
         }

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-using RewiredConsts;
 
 public class UIGameWeapon : MonoBehaviour
 {

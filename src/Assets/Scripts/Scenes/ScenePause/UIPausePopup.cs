@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using Rewired.Integration.UnityUI;
 using System;
-using TMPro;
 using Rewired;
 
 public class UIPausePopup : MonoBehaviour 

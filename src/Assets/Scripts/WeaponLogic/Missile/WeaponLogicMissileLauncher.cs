@@ -22,7 +22,7 @@ public class WeaponLogicMissileLauncher : WeaponLogicGun {
 	protected override void Trigger() {
 		if (CanTrigger()) {
 			TriggerUi();
-			if (Get<WeaponControl>().controlType == WeaponControl.Type.Neutral) {
+			if (Get<WeaponControl>().controlType == WeaponControl.Type.OneShot) {
 				Get<WeaponProjectile>().Fire();
 			}
 			isIdle = false;

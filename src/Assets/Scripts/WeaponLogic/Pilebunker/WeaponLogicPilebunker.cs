@@ -11,7 +11,8 @@ public class WeaponLogicPilebunker : WeaponLogicTransformable {
 	public AudioClip audioHitSFX;
 
 	#region Initialization
-	public void Refresh() {
+	public override void Refresh() {
+		base.Refresh();
 		activeIndex = 0;
 	}
 

@@ -8,7 +8,6 @@ public class WeaponLogicShieldBash : WeaponLogicMelee {
 	#endregion
 
 	bool isOnCooldown;
-	bool hasHit = false;
 	
 	[Header("User Interface")]
 	public Color colorDefault = Color.white;
@@ -17,7 +16,6 @@ public class WeaponLogicShieldBash : WeaponLogicMelee {
 	float cooldownTimer;
 
 	#region Cached Components
-	AudioSource audioSource;
 	WeaponDamage weaponDamage;
 	WeaponUIGauge uiGauge;
 	#endregion

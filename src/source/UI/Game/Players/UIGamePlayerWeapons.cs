@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using RewiredConsts;
 
 public class UIGamePlayerWeapons : MonoBehaviour
 {

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.Networking;
 
 public class PlayerNetwork : MonoBehaviour
 {
@@ -120,6 +119,7 @@ public class PlayerNetwork : MonoBehaviour
         if (GameSession.Instance.gameType == GameType.Multi_SingleInstancePVP
             || GameSession.Instance.gameType == GameType.Spectator
             || GameSession.Instance.gameType == GameType.Attract
+            || GameSession.Instance.gameType == GameType.CustomGame
             )
         {
             ApplyAdvancedSetting();
@@ -139,7 +139,7 @@ public class PlayerNetwork : MonoBehaviour
 
     private void InitializeUI()
     {
-        if (GameSession.Instance.mpType == MultiplayerType.Single)
+        if (GameSession.Instance.mpType == MultiplayerType.Singleplayer)
         {
             playerGameCanvas.playerHealthDisplay.Initialize(playerHealth);
         }

@@ -9,7 +9,6 @@ public class WeaponLogicShieldDash : WeaponLogicMelee
 
     bool isOnCooldown;
     float cooldownTimer = 0f;
-    AudioSource audioSource;
     WeaponDamage weaponDamage;
 
     [Header("User Interface")]

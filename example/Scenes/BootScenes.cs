@@ -1,0 +1,6 @@
+public static class BootScenes
+{
+    public static void Register()
+    {
+    }
+}

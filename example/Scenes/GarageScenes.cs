@@ -1,0 +1,6 @@
+public static class GarageScenes
+{
+    public static void Register()
+    {
+    }
+}

@@ -1,0 +1,6 @@
+public static class MapScenes
+{
+    public static void Register()
+    {
+    }
+}

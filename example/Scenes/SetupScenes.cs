@@ -1,0 +1,6 @@
+public static class SetupScenes
+{
+    public static void Register()
+    {
+    }
+}

@@ -1,0 +1,7 @@
+public enum BodyEquipType
+{
+	Head,
+	Torso,
+	Arms,
+	Legs
+}

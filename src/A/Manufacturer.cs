@@ -1,0 +1,6 @@
+public enum Manufacturer
+{
+	Garrison,
+	Archangel,
+	Independent
+}

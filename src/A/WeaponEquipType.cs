@@ -1,0 +1,7 @@
+public enum WeaponEquipType
+{
+	Hands,
+	Shoulder,
+	Back,
+	Internal
+}

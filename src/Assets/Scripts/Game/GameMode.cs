@@ -1,0 +1,8 @@
+public enum GameMode
+{
+	Elimination,
+	Duel,
+	Horde,
+	Survival,
+	Tutorial
+}

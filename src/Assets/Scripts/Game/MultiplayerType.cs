@@ -1,0 +1,5 @@
+public enum MultiplayerType
+{
+	Singleplayer,
+	MultiplayerSplitScreen
+}

@@ -1,0 +1,5 @@
+public enum SplitScreenType
+{
+	Horizontal,
+	Vertical
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class SceneLoader : MonoBehaviour
+{
+	public void LoadScene( string sceneName )
+	{
+		Preloader.Instance.LoadScene( sceneName );
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// Marks an explosion the AI runs from.
+public class SlowExplosion : MonoBehaviour
+{
+}

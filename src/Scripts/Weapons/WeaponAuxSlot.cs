@@ -1,0 +1,5 @@
+public enum WeaponAuxSlot
+{
+    Back,
+    Shoulder
+}

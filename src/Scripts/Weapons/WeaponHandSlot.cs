@@ -1,0 +1,6 @@
+public enum WeaponHandSlot
+{
+    None,
+    LeftHand,
+    RightHand
+}
