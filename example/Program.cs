@@ -32,7 +32,7 @@ public static class Program
             script = "wait 30s";
         }
 
-        Game.Start(scene);
+        Boot.Start(scene);
         new ScriptPlayer(Console.Out).Play(script);
         return 0;
     }

@@ -54,6 +54,11 @@ namespace UnityEngine
 
         public static void Reset()
         {
+            foreach (GameObject go in objects)
+            {
+                foreach (Component c in go.components) c.destroyed = true;
+                go.destroyed = true;
+            }
             objects.Clear();
             behaviours.Clear();
             coroutines.Clear();
@@ -74,6 +79,7 @@ namespace UnityEngine
             QuitRequested = false;
             SceneManager.ClearEvents();
             Time.Reset();
+            Random.InitState(0);
             Input.Reset();
             PlayerPrefs.Forget();
             Resources.Forget();

@@ -38,10 +38,10 @@ public class ScenePostGame : MonoBehaviour
 		Preloader.Instance.LoadScene(GameSession.Instance.mapScene);
 	}
 
-	// Arcade: a won match goes on to the next opponent, a lost one is fought again.
+	// Arcade: the ladder goes on (a lost match is fought again); other games replay the map.
 	public void Continue()
 	{
-		if(GameSession.Instance.gameType == GameType.Arcade && GameArcadeSession.Instance.isWinner)
+		if(GameSession.Instance.gameType == GameType.Arcade)
 		{
 			GameArcadeSession.Instance.NextMatch();
 			Preloader.Instance.LoadScene("ScenePreGame");

@@ -1,13 +1,13 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-public static class Game
+public static class Boot
 {
     public static void Start(string scene)
     {
         EngineHost.Reset();
-        Rewired.InputHost.Reset();
         Scenes.RegisterAll();
-        SceneManager.LoadScene(scene);
+        BootScenes.nextScene = scene == "SceneInitialization" ? "SceneLogos" : scene;
+        SceneManager.LoadScene("SceneInitialization");
     }
 }

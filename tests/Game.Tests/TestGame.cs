@@ -1,0 +1,54 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public static class TestGame
+{
+    public static readonly List<string> Log = new List<string>();
+
+    public static void Start(string scene, bool freshSave = true)
+    {
+        if (freshSave)
+        {
+            Environment.SetEnvironmentVariable("ARCHANGEL_PREFS", Path.Combine(Path.GetTempPath(), "archangel-test-" + Guid.NewGuid().ToString("N") + ".json"));
+        }
+        Log.Clear();
+        EngineHost.Log = line => Log.Add(line);
+        Boot.Start(scene);
+        if (scene != "SceneInitialization")
+        {
+            Until(scene, 30f);
+        }
+    }
+
+    public static void Restart(string scene)
+    {
+        Start(scene, false);
+    }
+
+    public static void Play(string script)
+    {
+        new ScriptPlayer(TextWriter.Null).Play(script);
+    }
+
+    public static void Until(string scene, float seconds)
+    {
+        for (int i = 0; i < seconds * 60 && SceneManager.GetActiveScene().name != scene; i++)
+        {
+            EngineHost.Step();
+        }
+        Assert.Equal(scene, SceneManager.GetActiveScene().name);
+    }
+
+    public static GameObject Find(string name)
+    {
+        GameObject go = ScriptPlayer.Find(name);
+        Assert.True(go != null, "no object named " + name);
+        return go;
+    }
+}
