@@ -72,7 +72,18 @@ public class ScriptPlayer
                 EngineHost.Step();
                 break;
             case "text":
-                Input.TypeText(rest);
+                foreach (char c in rest)
+                {
+                    Input.TypeText(c.ToString());
+                    EngineHost.Step();
+                }
+                break;
+            case "map":
+                Rewired.InputHost.MapNextInput((Rewired.ControllerType)Enum.Parse(typeof(Rewired.ControllerType), w[1]), rest.Substring(w[1].Length).Trim());
+                EngineHost.Step();
+                break;
+            case "slide":
+                Find(w[1]).GetComponent<UnityEngine.UI.Slider>().value = float.Parse(w[2], CultureInfo.InvariantCulture);
                 EngineHost.Step();
                 break;
             case "click":

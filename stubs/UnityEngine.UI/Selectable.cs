@@ -50,6 +50,14 @@ namespace UnityEngine.UI
             }
         }
 
+        protected virtual void Awake()
+        {
+            if (m_TargetGraphic == null)
+            {
+                m_TargetGraphic = GetComponent<Graphic>();
+            }
+        }
+
         public virtual bool IsInteractable()
         {
             if (!m_Interactable)

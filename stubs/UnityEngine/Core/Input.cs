@@ -79,7 +79,11 @@ namespace UnityEngine
 
         public static void SetMousePosition(Vector3 position) => mousePosition = position;
 
-        public static void TypeText(string text) => typed += text;
+        public static void TypeText(string text)
+        {
+            typed += text;
+            foreach (char c in text) down.Add(Key(c.ToString()));
+        }
 
         public static bool GetKey(KeyCode key) => held.Contains(Key(key));
 

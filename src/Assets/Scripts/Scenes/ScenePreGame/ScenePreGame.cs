@@ -24,6 +24,13 @@ public class ScenePreGame : MonoBehaviour
 
 	void LoadMap()
 	{
+		// the loading screen still fading out would ignore the request
+		if(Preloader.Instance.isLoadingScene)
+		{
+			Invoke("LoadMap", 0.1f);
+			return;
+		}
+
 		Preloader.Instance.LoadScene(GameSession.Instance.mapScene);
 	}
 }
