@@ -71,14 +71,10 @@ public static class GarageScenes
         garage.garageHeader = header;
 
         GarageControlDisplay controls = UI<GarageControlDisplay>("GarageControls", ui);
-        controls.controlsMechSelect = Hints(controls, "MechSelect");
-        controls.controlsCustomize = Hints(controls, "Customize");
-        controls.controlsCustomizeWeapon = Hints(controls, "CustomizeWeapon");
-        controls.controlsCustomizeBodyPart = Hints(controls, "CustomizeBodyPart");
-        controls.controlsColorBasic = Hints(controls, "ColorBasic");
-        controls.controlsColorAdvance = Hints(controls, "ColorAdvance");
-        controls.controlsGesture = Hints(controls, "Gesture");
-        controls.controlsWinPose = Hints(controls, "WinPose");
+        foreach (string state in new[] { "MechSelect", "Customize", "CustomizeWeapon", "CustomizeBodyPart", "ColorBasic", "ColorAdvance", "Gesture", "WinPose" })
+        {
+            Rig.Set(controls, "controls" + state, new[] { Build.Image("Controls" + state, controls.transform).gameObject });
+        }
         garage.garageControlDisplay = controls;
 
         GarageMechNameDisplay nameDisplay = UI<GarageMechNameDisplay>("MechNameDisplay", ui);
@@ -92,9 +88,6 @@ public static class GarageScenes
         GarageStatCardOverall overall = UI<GarageStatCardOverall>("StatCardOverall", statsPanel.transform);
         Card(overall, "OVERALL");
         overall.equipEvaluator = equip;
-        overall.colorBetter = Color.green;
-        overall.colorNeutral = Color.white;
-        overall.colorWorse = Color.red;
         overall.gameObject.AddComponent<Selectable>();
         GarageStatCardSelector selector = overall.gameObject.AddComponent<GarageStatCardSelector>();
         selector.playerInputUI = input;
@@ -180,7 +173,6 @@ public static class GarageScenes
         {
             int index = i;
             equipMenu.tabs[i] = Btn("EquipTab_" + PartNames[i], em, () => equipMenu.LoadList(index)).gameObject.AddComponent<NavigationTab>();
-            equipMenu.tabs[i].pointerIndicator = Build.Image("EquipTabPointer_" + PartNames[i], equipMenu.tabs[i].transform).gameObject;
         }
         equipMenu.scrollView = UI<ScrollRect>("EquipScroll", em);
         equipMenu.listRoot = Build.Object("EquipList", equipMenu.scrollView.transform, typeof(RectTransform)).transform;
@@ -222,8 +214,7 @@ public static class GarageScenes
         columns.rightColumnHighlights = new[] { selectHighlight, menuCustomize.GetComponent<GarageColumnHighlight>() };
         columns.middleColumnHighlights = new[] { overallHighlight };
         columns.menuColumn = firstMech;
-        columns.statColumn = overall.GetComponent<Selectable>();
-        columns.overallStatColumn = columns.statColumn;
+        columns.overallStatColumn = overall.GetComponent<Selectable>();
         columns.garageCamera = cam;
         columns.mechPreviewController = previewController;
         columns.playerInput = input;
@@ -293,8 +284,6 @@ public static class GarageScenes
         body.boneRoot = bones["Root"];
         body.boneSpine = bones["Spine"];
         body.bodyPartsRoot = Build.Object("BodyParts", go.transform).transform;
-        body.leftHandMeshes = new List<Mesh>();
-        body.rightHandMeshes = new List<Mesh>();
 
         PlayerLoadout loadout = go.AddComponent<PlayerLoadout>();
         loadout.weaponLeftRoot = Build.Object("WeaponLeftRoot", bones["HandL"]).transform;
@@ -369,12 +358,7 @@ public static class GarageScenes
         preset.scrollRectContent = content;
         preset.bg = presetTemplate.GetComponent<Image>();
         preset.colorName = presetTemplate.GetComponentInChildren<Text>();
-        Image[] blocks = Blocks("ColorPresetBlock", presetTemplate.transform);
-        preset.colorBlock1 = blocks[0];
-        preset.colorBlock2 = blocks[1];
-        preset.colorBlock3 = blocks[2];
-        preset.colorBlock4 = blocks[3];
-        preset.colorBlock5 = blocks[4];
+        Blocks(preset, "ColorPresetBlock", "colorBlock{0}");
         presetTemplate.gameObject.SetActive(false);
         menu.listItemPrefab = presetTemplate.gameObject;
 
@@ -392,12 +376,7 @@ public static class GarageScenes
             slot.backButton = palettes.backButton;
             slot.playerInput = input;
             slot.colorName = b.GetComponentInChildren<Text>();
-            blocks = Blocks("SavePalette" + (i + 1) + "Block", b.transform);
-            slot.colorBlock1 = blocks[0];
-            slot.colorBlock2 = blocks[1];
-            slot.colorBlock3 = blocks[2];
-            slot.colorBlock4 = blocks[3];
-            slot.colorBlock5 = blocks[4];
+            Blocks(slot, "SavePalette" + (i + 1) + "Block", "colorBlock{0}");
             palettes.savePalettes[i] = slot;
         }
         palettes.gameObject.SetActive(false);
@@ -425,12 +404,7 @@ public static class GarageScenes
         menu.sliderR = Slider("ColorSliderRed", am, menu, ColorSlider.ChannelRGB.Red, out menu.colorSliderR);
         menu.sliderG = Slider("ColorSliderGreen", am, menu, ColorSlider.ChannelRGB.Green, out menu.colorSliderG);
         menu.sliderB = Slider("ColorSliderBlue", am, menu, ColorSlider.ChannelRGB.Blue, out menu.colorSliderB);
-        blocks = Blocks("ColorPreview", am);
-        menu.colorPrimaryPreview = blocks[0];
-        menu.colorSecondaryPreview = blocks[1];
-        menu.colorTertiaryPreview = blocks[2];
-        menu.colorAccentPreview = blocks[3];
-        menu.colorGlowPreview = blocks[4];
+        Blocks(menu, "ColorPreview", "color{1}Preview");
 
         PresetPicker picker = UI<PresetPicker>("ColorSwatches", am);
         menu.presetPicker = picker;
@@ -465,8 +439,7 @@ public static class GarageScenes
         advancedColor.savePalettePopup = palettes.gameObject;
         menu.buttonBack_AdvancedList = Btn("ButtonColorAdvancedBack", am, garage.ShowMenuColor);
         advancedColor.backButton = menu.buttonBack_AdvancedList;
-        menu.buttonToAdvance = Btn("ButtonColorAdvanced", basic.transform, menu.ShowMenuAdvance_PartSelect, garage.ShowMenuAdvancedColor);
-        menu.buttonToBasic = menu.buttonBack_AdvancedList;
+        Btn("ButtonColorAdvanced", basic.transform, menu.ShowMenuAdvance_PartSelect, garage.ShowMenuAdvancedColor);
         advanced.SetActive(false);
         menu.gameObject.SetActive(false);
         return menu;
@@ -519,23 +492,16 @@ public static class GarageScenes
     {
         GarageColumnHighlight highlight = go.AddComponent<GarageColumnHighlight>();
         highlight.focusableObjects = new List<GameObject>();
-        highlight.focusHighlight = Build.Image(go.name + "Focus", go.transform).gameObject;
         return highlight;
     }
 
-    static GameObject[] Hints(Component parent, string state)
+    // The five colour blocks (one per channel) whose fields are named by the pattern: {0} the number, {1} the channel.
+    static void Blocks(Component owner, string name, string fieldPattern)
     {
-        return new[] { Build.Image("Controls" + state, parent.transform).gameObject };
-    }
-
-    static Image[] Blocks(string name, Transform parent)
-    {
-        Image[] blocks = new Image[Channels.Length];
-        for (int i = 0; i < blocks.Length; i++)
+        for (int i = 0; i < Channels.Length; i++)
         {
-            blocks[i] = Build.Image(name + Channels[i], parent);
+            Rig.Set(owner, string.Format(fieldPattern, i + 1, Channels[i]), Build.Image(name + Channels[i], owner.transform));
         }
-        return blocks;
     }
 
     static void Card(GarageStatCard card, string title)

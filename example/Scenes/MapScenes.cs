@@ -240,7 +240,7 @@ public static class MapScenes
         GlobalTutorialHandler handler = Build.Object("GlobalTutorialHandler").AddComponent<GlobalTutorialHandler>();
         handler.movementUI = movement;
         handler.navigators = new TutorialNavigator[] { combat };
-        handler.moveDuration = 0.5f;
+        handler.moveDuration = 0.3f;
     }
 
     static void Set(object target, params object[] pairs)

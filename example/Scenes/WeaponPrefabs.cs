@@ -217,7 +217,7 @@ public static class WeaponPrefabs
         switchblade.gunAmmunition = Ammo<WeaponAmmunition>(pistol, "Switchblade", 6);
         Shots<WeaponProjectileShotgun>(pistol, "Projectile", 20, 10, 5, 200, 1, 0.4f);
         switchblade.gunLogic = Gun<WeaponLogicGun>(pistol, "Switchblade");
-        pistol.AddComponent<WeaponBoostDrain>().drain = 10;
+        pistol.AddComponent<WeaponBoostDrain>().drain = 70;
         switchblade.gunIndex = 1;
         Modes(switchblade, knife, pistol);
 
