@@ -12,10 +12,20 @@ public static class HudPrefabs
         Build.Text("WarningText", warning.transform);
 
         divider = Build.Prefab("HealthDivider", typeof(RectTransform), typeof(Image));
-        Build.Prefab("RoundOrb", typeof(RectTransform), typeof(Image));
-        Build.Prefab("RoundOrbInverse", typeof(RectTransform), typeof(Image));
+        Orb("RoundOrb");
+        Orb("RoundOrbInverse");
 
         PausePopup();
+    }
+
+    static void Orb(string name)
+    {
+        BestOfRoundOrb orb = Build.Prefab(name, typeof(RectTransform), typeof(Image), typeof(Animator), typeof(BestOfRoundOrb)).GetComponent<BestOfRoundOrb>();
+        orb.image = orb.GetComponent<Image>();
+        orb.shineAnimation = orb.GetComponent<Animator>();
+        orb.inactiveSprite = Build.Sprite("Orb_Inactive");
+        orb.activeSPrite = Build.Sprite("Orb_Active");
+        orb.image.sprite = orb.inactiveSprite;
     }
 
     public static RectTransform Ui(Transform parent, string name, bool active = true)

@@ -9,26 +9,19 @@ public static class MechPrefab
 {
     public const string PlayerPrefabName = "PlayerMech";
 
-    // The mech animator's states: clip length and the animation events each clip sends (normalized time, EventLinkage method).
-    static readonly List<(string state, float length, (float time, string message)[] events)> States = new List<(string, float, (float, string)[])>
+    // The mech animator's own states with their clip lengths, and the animation events those clips send (EventLinkage methods).
+    static readonly List<(string state, float length)> States = new List<(string, float)>
     {
-        ("qb", 0.4f, new[] { (0f, "QuickboostSFXStart"), (0.9f, "QuickboostSFXStop") }),
-        ("qbCancel", 0.3f, new[] { (0f, "QuickboostSFXStart"), (0.9f, "QuickboostSFXStop") }),
-        ("qbUp", 0.4f, new[] { (0f, "QuickboostSFXStart"), (0.9f, "QuickboostSFXStop") }),
-        ("qbCancelUp", 0.3f, new (float, string)[0]),
-        ("qbCancelDown", 0.3f, new (float, string)[0]),
-        ("qbForward", 0.3f, new (float, string)[0]),
-        ("quickboost", 0.3f, new (float, string)[0]),
-        ("knockback", 1f, new[] { (0.9f, "ResetState") }),
-        ("stagger", 0.6f, new (float, string)[0]),
-        ("StandUp", 0.5f, new (float, string)[0]),
-        ("shieldHit", 0.3f, new (float, string)[0]),
-        ("shieldBreak", 0.8f, new (float, string)[0]),
-        ("loseLand", 0.3f, new (float, string)[0]),
-        ("gestureWave", 1.5f, new (float, string)[0]),
-        ("gesturePoint", 1.5f, new (float, string)[0]),
-        ("gestureThumbsUp", 1.5f, new (float, string)[0]),
-        ("thrusterChargeAttack", 0.6f, new[] { (0.2f, "QuickboostSpecial_Forward"), (0.25f, "FlareBackParticles") }),
+        ("qb", 0.4f), ("qbCancel", 0.3f), ("qbUp", 0.4f), ("qbCancelUp", 0.3f), ("qbCancelDown", 0.3f), ("qbForward", 0.3f), ("quickboost", 0.3f),
+        ("knockback", 1f), ("stagger", 0.6f), ("StandUp", 0.5f), ("shieldHit", 0.3f), ("shieldBreak", 0.8f), ("loseLand", 0.3f),
+        ("gestureWave", 1.5f), ("gesturePoint", 1.5f), ("gestureThumbsUp", 1.5f), ("thrusterChargeAttack", 0.6f),
+    };
+
+    static readonly (string state, float time, string message)[] Events =
+    {
+        ("qb", 0f, "QuickboostSFXStart"), ("qb", 0.9f, "QuickboostSFXStop"), ("qbCancel", 0f, "QuickboostSFXStart"), ("qbCancel", 0.9f, "QuickboostSFXStop"),
+        ("qbUp", 0f, "QuickboostSFXStart"), ("qbUp", 0.9f, "QuickboostSFXStop"),
+        ("thrusterChargeAttack", 0.2f, "QuickboostSpecial_Forward"), ("thrusterChargeAttack", 0.25f, "FlareBackParticles"),
     };
 
     // Weapon states follow their clip names' first word: melee swings open and close the weapon's colliders, guns fire, reloads refill.
@@ -248,10 +241,7 @@ public static class MechPrefab
         linkage.boostParticle = booster;
         AnimationEvents events = mech.AddComponent<AnimationEvents>();
         events.animator = animator;
-        foreach (var s in States)
-        {
-            foreach (var e in s.events) events.Add(s.state, e.time, e.message);
-        }
+        foreach (var e in Events) events.Add(e.state, e.time, e.message);
         MechAnimator mechAnimator = mech.AddComponent<MechAnimator>();
         mechAnimator.animator = animator;
         mechAnimator.events = events;

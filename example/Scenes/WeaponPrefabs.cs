@@ -34,8 +34,10 @@ public static class WeaponPrefabs
         flash.animShake = plate.AddComponent<LeanShake>();
         flash.imageFlash = Build.Image("Flash", plate.transform);
         flash.canvasFlash = flash.imageFlash.gameObject.AddComponent<CanvasGroup>();
-        Build.Add<WeaponUIGauge>("Gauge", plate.transform).imageFill = Build.Image("GaugeFill", plate.transform);
-        Build.Add<WeaponUIText>("Ammo", plate.transform).text = Build.Text("AmmoText", plate.transform, "0");
+        WeaponUIGauge gauge = Build.Add<WeaponUIGauge>("Gauge", plate.transform);
+        gauge.imageFill = Build.Image("GaugeFill", gauge.transform);
+        WeaponUIText text = Build.Add<WeaponUIText>("Ammo", plate.transform);
+        text.text = Build.Text("AmmoText", text.transform, "0");
     }
 
     static void Projectiles()
@@ -232,7 +234,7 @@ public static class WeaponPrefabs
 
         WeaponLogicTransformableBoomerang boomerang = Transformable<WeaponLogicTransformableBoomerang>("Weapon_Boomerang", "Boomerang");
         WeaponProjectileBoomerang toss = boomerang.GetComponent<WeaponProjectileBoomerang>();
-        Projectile(toss, "ProjectileBoomerang", 40, 30, 15, 60, 1, 1);
+        Fill(toss, "ProjectileBoomerang", 40, 30, 15, 60, 1, 1);
         toss.boomerangReturnAnim = "catchBoomerang";
         toss.boomerangReturnSFX = Build.Clip("SFX_Catch");
         WeaponThrowing throwing = boomerang.gameObject.AddComponent<WeaponThrowing>();
@@ -261,7 +263,7 @@ public static class WeaponPrefabs
     {
         GameObject auto = Part("Weapon_AutoMissile", null, Type.Missile, Type.Null, Control.HoldAndRelease);
         Ammo<WeaponAmmunitionRechargeable>(auto, "AutoMissile", 8);
-        WeaponProjectileBurstMissile homing = Missiles(auto, 25, 20, 10, WeaponProjectileBurstMissile.MissileType.Linear);
+        Missiles(auto, 25, 20, 10, WeaponProjectileBurstMissile.MissileType.Linear);
         WeaponLogicAutoMissile autoLogic = Gun<WeaponLogicAutoMissile>(auto, "AutoMissile");
         autoLogic.triggerAnimStart = "launchAutoMissile";
         autoLogic.triggerAnim = "loopAutoMissile";
@@ -483,11 +485,11 @@ public static class WeaponPrefabs
     static T Shots<T>(GameObject go, string prefab, float health, float stability, float knockback, float force, int perShot, float cooldown) where T : WeaponProjectile
     {
         T shots = go.AddComponent<T>();
-        Projectile(shots, prefab, health, stability, knockback, force, perShot, cooldown);
+        Fill(shots, prefab, health, stability, knockback, force, perShot, cooldown);
         return shots;
     }
 
-    static void Projectile(WeaponProjectile shots, string prefab, float health, float stability, float knockback, float force, int perShot, float cooldown)
+    static void Fill(WeaponProjectile shots, string prefab, float health, float stability, float knockback, float force, int perShot, float cooldown)
     {
         shots.healthDamagePerProjectile = health;
         shots.stabilityDamagePerProjectile = stability;

@@ -104,6 +104,7 @@ public class WeaponLogicHitscan : WeaponLogicGun {
 	}
 
 	public void OnFire(string eventName) {
+		if (eventName != OnAutoMissileFire) return;
 		if (lockTarget == null) {
 			PlayStow();
 		}
