@@ -216,7 +216,8 @@ public class GarageTests
         Assert.Equal(ComputerLevel.Hard, session.GetComputerLevel(2));
         Assert.False(session.IsHuman(2));
         TestGame.Until(session.mapScene, 10f);
-        TestGame.Play("wait 8s; press 9999999 OpenMenu; wait 0.5s");
+        Match.UntilPlaying();
+        TestGame.Play("press 9999999 OpenMenu; wait 0.5s");
         Click("ButtonQuit", "ButtonQuitConfirm");
         TestGame.Until("SceneGarage", 10f);
         TestGame.Play("wait 0.5s");
