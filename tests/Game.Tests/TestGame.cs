@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -11,6 +13,8 @@ public static class TestGame
 {
     public static readonly List<string> Log = new List<string>();
 
+    static Dictionary<FieldInfo, object> firstStatics;
+
     public static void Start(string scene, bool freshSave = true)
     {
         if (freshSave)
@@ -18,11 +22,30 @@ public static class TestGame
             Environment.SetEnvironmentVariable("ARCHANGEL_PREFS", Path.Combine(Path.GetTempPath(), "archangel-test-" + Guid.NewGuid().ToString("N") + ".json"));
         }
         Log.Clear();
+        RestoreStatics();
         EngineHost.Log = line => Log.Add(line);
         Boot.Start(scene);
         if (scene != "SceneInitialization")
         {
             Until(scene, 30f);
+        }
+    }
+
+    // Each test is a fresh start of the game: its static fields go back to the values they had at the first start.
+    static void RestoreStatics()
+    {
+        if (firstStatics == null)
+        {
+            firstStatics = typeof(GameSession).Assembly.GetTypes()
+                .Where(t => !t.ContainsGenericParameters)
+                .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                .Where(f => !f.IsLiteral && !f.IsInitOnly)
+                .ToDictionary(f => f, f => f.GetValue(null));
+            return;
+        }
+        foreach (KeyValuePair<FieldInfo, object> field in firstStatics)
+        {
+            field.Key.SetValue(null, field.Value);
         }
     }
 
