@@ -9,12 +9,6 @@ public static class GarageScenes
     static readonly string[] PartNames = { "Head", "Torso", "Arms", "Legs", "WeaponLeft", "WeaponRight", "WeaponShoulder", "WeaponBack", "WeaponInternal" };
     static readonly string[] ColorTypes = { "Overall", "Head", "Torso", "Arms", "Legs", "WeaponLeft", "WeaponRight", "WeaponShoulder", "WeaponBack" };
     static readonly string[] Channels = { "Primary", "Secondary", "Tertiary", "Accent", "Glow" };
-    static readonly string[,] Skeleton =
-    {
-        { "Root", null }, { "Spine", "Root" }, { "Neck", "Spine" }, { "Back", "Spine" }, { "ClavicleL", "Spine" }, { "ElbowL", "ClavicleL" },
-        { "HandL", "ElbowL" }, { "ClavicleR", "Spine" }, { "ElbowR", "ClavicleR" }, { "HandR", "ElbowR" }, { "PelvisL", "Root" }, { "PelvisR", "Root" }
-    };
-    const string BoneSuffix = "_bone";
     const int MechSlots = 4;
 
     public static void Register()
@@ -265,62 +259,13 @@ public static class GarageScenes
         }
     }
 
-    // The preview mech: a skeleton whose bones take the equipped body parts, weapon mounts, animator and turntable.
+    // The shared preview mech, turned to face the camera, posing, on a turntable.
     static DummyMechPreview DummyMech()
     {
-        DummyMechPreview dummy = Build.Add<DummyMechPreview>("MechPreview");
-        GameObject go = dummy.gameObject;
-        go.transform.eulerAngles = new Vector3(0f, 180f, 0f);
-        Dictionary<string, Transform> bones = new Dictionary<string, Transform>();
-        for (int i = 0; i < Skeleton.GetLength(0); i++)
-        {
-            Transform parent = Skeleton[i, 1] == null ? go.transform : bones[Skeleton[i, 1]];
-            bones[Skeleton[i, 0]] = Build.Object(Skeleton[i, 0] + BoneSuffix, parent).transform;
-        }
-
-        PlayerBodyParts body = go.AddComponent<PlayerBodyParts>();
-        body.boneSuffix = BoneSuffix;
-        body.thrusterName = "Thruster";
-        body.boneRoot = bones["Root"];
-        body.boneSpine = bones["Spine"];
-        body.bodyPartsRoot = Build.Object("BodyParts", go.transform).transform;
-
-        PlayerLoadout loadout = go.AddComponent<PlayerLoadout>();
-        loadout.weaponLeftRoot = Build.Object("WeaponLeftRoot", bones["HandL"]).transform;
-        loadout.weaponRightRoot = Build.Object("WeaponRightRoot", bones["HandR"]).transform;
-        loadout.weaponBackRoot = Build.Object("WeaponBackRoot", bones["Back"]).transform;
-        loadout.weaponShoulderRoot = Build.Object("WeaponShoulderRoot", bones["Spine"]).transform;
-        loadout.weaponShoulderRootLeft = Build.Object("WeaponShoulderRootLeft", bones["ClavicleL"]).transform;
-        loadout.weaponShoulderRootRight = Build.Object("WeaponShoulderRootRight", bones["ClavicleR"]).transform;
-        loadout.weaponInternalRoot = Build.Object("WeaponInternalRoot", bones["Spine"]).transform;
-        loadout.neck = bones["Neck"];
-        loadout.clavicleL = bones["ClavicleL"];
-        loadout.clavicleR = bones["ClavicleR"];
-        loadout.elbowL = bones["ElbowL"];
-        loadout.elbowR = bones["ElbowR"];
-        loadout.pelvisL = bones["PelvisL"];
-        loadout.pelvisR = bones["PelvisR"];
-        loadout.weaponColors = new List<WeaponColor>();
-
-        BoosterParticle boosters = go.AddComponent<BoosterParticle>();
-        boosters.boosterName = "Booster";
-        boosters.boosterParticles = new List<ParticleSystem>();
-        boosters.slowBoostParticles = new List<ParticleSystem>();
-        boosters.quickBoostParticles = new List<ParticleSystem>();
-        boosters.backParticles = new List<ParticleSystem>();
-        boosters.shoulderParticles = new List<ParticleSystem>();
-        boosters.renderers = new List<Renderer>();
-        boosters.skinnedRenderers = new List<SkinnedMeshRenderer>();
-
-        dummy.playerLoadout = loadout;
-        dummy.boosterParticle = boosters;
-        dummy.animator = go.AddComponent<Animator>();
-        dummy.poseIndices = new[] { 0, 1, 2 };
-        dummy.poseRotationModifier = new Vector3[0];
+        DummyMechPreview dummy = Build.DummyMech("MechPreview");
+        dummy.transform.eulerAngles = new Vector3(0f, 180f, 0f);
         dummy.applyPoses = true;
-
-        MechPreviewRotator rotator = go.AddComponent<MechPreviewRotator>();
-        rotator.target = go.transform;
+        dummy.gameObject.AddComponent<MechPreviewRotator>().target = dummy.transform;
         return dummy;
     }
 
