@@ -283,14 +283,27 @@ public static class WeaponPrefabs
         Gun<WeaponLogicMissileLauncher>(launcher, "MissileLauncher").auxSlot = WeaponAuxSlot.Shoulder;
         Finish(launcher);
 
-        GameObject burst = Part("Weapon_BurstMissile", null, Type.Missile, Type.Null, Control.OneShot);
+        BurstMissile("Weapon_BurstMissile", WeaponAuxSlot.Shoulder);
+    }
+
+    // Burst missiles: on the shoulder they fire from the pods, on the back from their own port.
+    static void BurstMissile(string name, WeaponAuxSlot slot)
+    {
+        GameObject burst = Part(name, null, Type.Missile, Type.Null, Control.OneShot);
         Ammo<WeaponAmmunitionRechargeable>(burst, "BurstMissile", 3).rechargeCooldown = 2;
         WeaponProjectileBurstMissile volley = Missiles(burst, 15, 10, 5, WeaponProjectileBurstMissile.MissileType.Arc);
         volley.projectilePerShot = 2;
         volley.spread = 0.2f;
+        if (slot == WeaponAuxSlot.Back)
+        {
+            volley.equipLocation = WeaponProjectileBurstMissile.EquipLocation.Back;
+            GameObject port = Rig.Child(burst, "Port", 0, 1, 0);
+            volley.projectileOrigin.Add(port.transform);
+            volley.projectileParticle.Add(Rig.Particle(port, "Flash"));
+        }
         WeaponLogicGun burstLogic = Gun<WeaponLogicGun>(burst, "BurstMissile");
         burstLogic.triggerAnim = "burstMissile";
-        burstLogic.auxSlot = WeaponAuxSlot.Shoulder;
+        burstLogic.auxSlot = slot;
         Cue(burst, "burstMissile", "SpawnProjectile", 0.2f, 0.3f, 3);
         Finish(burst);
     }
@@ -308,6 +321,7 @@ public static class WeaponPrefabs
         boostLogic.auxSlot = WeaponAuxSlot.Back;
         Passive(booster, WeaponPassive.Type.Boost, 0, 0.2f);
         Finish(booster);
+        BurstMissile("Weapon_RearMissile", WeaponAuxSlot.Back);
 
         GameObject laser = Part("Weapon_MegaLaser", null, Type.Ranged, Type.Null, Control.HoldAndRelease);
         Ammo<WeaponAmmunitionRechargeable>(laser, "MegaLaser", 10);

@@ -19,9 +19,7 @@ public static class Match
 
     public static GameSession Start(string map, GameMode mode, float timeLimit, Action<GameSession> setup, params ComputerLevel[] players)
     {
-        Environment.SetEnvironmentVariable("ARCHANGEL_PREFS", Path.Combine(Path.GetTempPath(), "archangel-test-" + Guid.NewGuid().ToString("N") + ".json"));
-        TestGame.Log.Clear();
-        EngineHost.Log = line => TestGame.Log.Add(line);
+        TestGame.Begin();
         Boot.Start(map);
         for (int i = 0; i < 600 && Data.Instance == null; i++) EngineHost.Step();
 
@@ -218,7 +216,7 @@ public class MatchTests
         TestGame.Play($"hold {k} Boost; wait 0.6s");
         foreach (string move in new[] { "MoveZ 1", "MoveZ -1", "MoveX 1", "MoveX -1" })
         {
-            TestGame.Play($"axis {k} {move}; wait 0.45s; axis {k} {move.Split(' ')[0]} 0");
+            TestGame.Play($"axis {k} {move}; wait 0.6s; axis {k} {move.Split(' ')[0]} 0; release {k} Boost; wait 1s; hold {k} Boost");
         }
         TestGame.Play($"release {k} Boost; wait 1s");
         Assert.True(TestGame.Find("dodgeMovementList").activeSelf);
@@ -229,11 +227,24 @@ public class MatchTests
 
         TestGame.Play($"press {k} LockOn; wait 0.3s; press {k} LockOn; wait 0.3s; press {k} LockOn; wait 0.5s");
         Assert.True(TestGame.Find("meleeList").activeSelf);
+        TestGame.Play($"press {k} LockOn; wait 0.3s");
 
-        TestGame.Play($"axis {k} MoveZ 1; press {k} UseWeaponLeft; wait 1.5s; axis {k} MoveZ 0; press {k} UseWeaponLeft; wait 1.5s");
-        Assert.True(TestGame.Find("hasAtkForward").GetComponent<ChecklistObjective>().progress > 0);
-        Assert.True(TestGame.Find("hasAtkNeutral").GetComponent<ChecklistObjective>().progress > 0);
-        Assert.Equal(Match.Mech(1).GetComponent<PlayerHealth>().maxValue, Match.Health(1));
+        foreach (string move in new[] { "MoveZ 1", "MoveZ 1", "MoveZ -1", "MoveZ -1", "MoveX 1", "MoveX 1", "MoveX -1", "MoveX -1", "MoveX 0", "MoveX 0" })
+        {
+            TestGame.Play($"axis {k} {move}; wait 0.1s; press {k} UseWeaponLeft; wait 0.1s; axis {k} {move.Split(' ')[0]} 0; wait 1.3s");
+        }
+        TestGame.Play($"press {k} UseWeaponLeftSpecial; wait 1s; press {k} UseWeaponLeftSpecial; wait 1s");
+        Assert.True(TestGame.Find("handRangedList").activeSelf);
+
+        for (int i = 0; i < 2; i++)
+        {
+            TestGame.Play($"hold {k} UseWeaponRight; wait 1s; release {k} UseWeaponRight; wait 0.5s; press {k} UseWeaponRightSpecial; wait 1.5s");
+        }
+        Assert.True(TestGame.Find("auxRangedList").activeSelf);
+
+        TestGame.Play($"press {k} UseWeaponShoulder; wait 1.5s; press {k} UseWeaponBack; wait 1.5s; press {k} UseWeaponShoulder; wait 1.5s; press {k} UseWeaponBack; wait 1s");
+        Assert.Contains("Tutorial complete", TestGame.Log);
+        TestGame.Until("SceneTitle", 10);
     }
 
     [Fact]

@@ -143,9 +143,7 @@ public class MenuTests
     public void ControlOptionsSetTheLayoutAndRemapKeys()
     {
         TestGame.Start("SceneTitle");
-        GameSession.New();
         TestGame.Play("connect; wait 1s; click ButtonOptions; click ButtonOptionsControls; wait 5; click OptionControlModeNext; type OptionMouseSensitivityInput 15");
-        Assert.Equal("GamepadB", GameSession.Instance.GetControlLayout(1));
         Assert.Equal(1, PlayerPrefs.GetInt("Settings.indexControlMode"));
         Assert.Equal(15f, Settings.MouseSensitivity);
 

@@ -17,6 +17,16 @@ public static class TestGame
 
     public static void Start(string scene, bool freshSave = true)
     {
+        Begin(freshSave);
+        Boot.Start(scene);
+        if (scene != "SceneInitialization")
+        {
+            Until(scene, 30f);
+        }
+    }
+
+    public static void Begin(bool freshSave = true)
+    {
         if (freshSave)
         {
             Environment.SetEnvironmentVariable("ARCHANGEL_PREFS", Path.Combine(Path.GetTempPath(), "archangel-test-" + Guid.NewGuid().ToString("N") + ".json"));
@@ -24,11 +34,6 @@ public static class TestGame
         Log.Clear();
         RestoreStatics();
         EngineHost.Log = line => Log.Add(line);
-        Boot.Start(scene);
-        if (scene != "SceneInitialization")
-        {
-            Until(scene, 30f);
-        }
     }
 
     // Each test is a fresh start of the game: its static fields go back to the values they had at the first start.

@@ -69,7 +69,7 @@ public class SceneTitle : MonoBehaviour
 
 	public void Options()
 	{
-		optionsPopup.Show(1);
+		optionsPopup.Show(0);
 	}
 
 	public void Tutorial()
