@@ -23,6 +23,8 @@ public static class WeaponPrefabs
         BackWeapons();
         Internal("Internal_Armor", WeaponPassive.Type.Health, 200, 0);
         Internal("Internal_Stabilizer", WeaponPassive.Type.Stability, 0, 0.5f);
+        Internal("Internal_AmmoPack", WeaponPassive.Type.Ammo, 0, 0.5f);
+        Internal("Internal_BoostCell", WeaponPassive.Type.Boost, 30, 0);
     }
 
     // The weapon plate under the HUD's weapon root: flash, gauge and ammo text.

@@ -72,7 +72,6 @@ public class GarageTests
     public void EquippingPartsIsSavedAndLoadedBack()
     {
         Open();
-        Data.Instance.maxEquippableInternal = 1;
         Click("ButtonMech1", "ButtonBodyParts");
         ClickLabelled("HEAVY HEAD");
         Click("EquipTab_WeaponRight");
@@ -80,8 +79,9 @@ public class GarageTests
         Click("EquipTab_WeaponShoulder");
         ClickLabelled("AUTO MISSILES");
         Click("EquipTab_WeaponInternal");
-        Assert.False(Labelled("STABILIZER").GetComponent<Button>().interactable);
-        ClickLabelled("STABILIZER", "ARMOR PLATING", "STABILIZER");
+        ClickLabelled("STABILIZER", "AMMO PACK");
+        Assert.False(Labelled("BOOST CELL").GetComponent<Button>().interactable);
+        ClickLabelled("BOOST CELL", "ARMOR PLATING", "BOOST CELL");
         Assert.Equal("Body_Head_Heavy", PartShown(PreviewBody.colorHead));
 
         Open(false);
@@ -89,7 +89,7 @@ public class GarageTests
         Assert.Equal(102, mech.body.head.id);
         Assert.Equal(1003, mech.weapons.right.id);
         Assert.Null(mech.weapons.shoulder);
-        Assert.Equal(new[] { 4002 }, mech.weapons.internals.Select(w => w.id));
+        Assert.Equal(new[] { 4002, 4003, 4004 }, mech.weapons.internals.Select(w => w.id).OrderBy(id => id));
     }
 
     [Fact]
