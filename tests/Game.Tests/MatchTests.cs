@@ -111,7 +111,7 @@ public class MatchTests
     }
 
     [Fact]
-    public void PausingFreezesTheMatchResumeGoesOnAndQuitReturnsToTheCustomGameScreen()
+    public void PausingFreezesTheMatchAndItsMenuResumesSetsThePlayersPadLayoutAndQuits()
     {
         Match.Start("MapProvingGround", GameMode.Elimination, 0, ComputerLevel.None, ComputerLevel.Normal);
         Match.UntilPlaying();
@@ -124,7 +124,11 @@ public class MatchTests
         Assert.Equal(GameMain.GameState.InGame, GameMain.State);
         Assert.Equal(1f, Time.timeScale);
 
-        TestGame.Play($"press {Match.Keyboard} OpenMenu; click ButtonQuit");
+        TestGame.Play($"press {Match.Keyboard} OpenMenu; click ButtonOptions; click ButtonOptionsControls; wait 5; click OptionControlsNext; click OptionControlModeNext");
+        Assert.Equal("GamepadB", GameSession.Instance.GetControlLayout(1));
+        TestGame.Play("click ButtonOptionsBack; wait 5");
+
+        TestGame.Play("click ButtonQuit");
         Assert.Equal("QUIT TO TITLE?", TestGame.Find("QuitConfirmText").GetComponent<Text>().text);
         TestGame.Play("click ButtonQuitConfirm");
         TestGame.Until("SceneCustomGame", 10);
