@@ -135,13 +135,17 @@ public class WeaponTests
     }
 
     [Fact]
-    public void HomingMissilesFollowAStrafingTarget()
+    public void HomingMissilesFollowAStrafingTargetAndTheLauncherFiresOnEveryPress()
     {
         Duel.Start(new[] { null, null, "Weapon_AutoMissile", null }, Unarmed);
         float hp = Match.Health(2), x = Match.Mech(2).transform.position.x;
         TestGame.Play($"axis {P2} MoveX 1; hold {P1} UseWeaponShoulder; wait 1.2s; release {P1} UseWeaponShoulder; wait 2s; axis {P2} MoveX 0");
         Assert.True(Math.Abs(Match.Mech(2).transform.position.x - x) > 10);
         Assert.True(Match.Health(2) < hp);
+
+        Duel.Start(new[] { null, null, "Weapon_MissileLauncher", null }, Unarmed);
+        TestGame.Play($"press {P1} UseWeaponShoulder; wait 1s; press {P1} UseWeaponShoulder; wait 1s");
+        Assert.Equal(0, Duel.Arm(1, PlayerWeapon.ActiveWeapon.Shoulder).Get<WeaponAmmunition>().ammoLeft);
     }
 
     [Fact]

@@ -24,6 +24,7 @@ public class WeaponLogicMissileLauncher : WeaponLogicGun {
 			TriggerUi();
 			if (Get<WeaponControl>().controlType == WeaponControl.Type.OneShot) {
 				Get<WeaponProjectile>().Fire();
+				Get<WeaponProjectile>().FireStop();
 			}
 			isIdle = false;
 			StartCoroutine(Cooldown());
