@@ -20,11 +20,6 @@ public static class Build
         return go.AddComponent<T>();
     }
 
-    public static T Child<T>(Component parent, string name) where T : Component
-    {
-        return Add<T>(name, parent.transform);
-    }
-
     public static Canvas Canvas(string name)
     {
         Canvas canvas = Add<Canvas>(name);
@@ -59,7 +54,7 @@ public static class Build
         return button;
     }
 
-    public static T Asset<T>(string name) where T : UnityEngine.Object, new()
+    static T Asset<T>(string name) where T : UnityEngine.Object, new()
     {
         return new T { name = name };
     }
