@@ -1,7 +1,5 @@
 using UnityEngine;
 
-
-
 [RequireComponent (typeof (WeaponBase))]
 public class WeaponLogic : WeaponComponent
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-
 public class WeaponMultiCollider : WeaponCollider
 {
     [Header ("Multi Collider")]

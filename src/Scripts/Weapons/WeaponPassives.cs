@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-
 [RequireComponent (typeof (WeaponBase))]
 public class WeaponPassives : WeaponComponent
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-
 public class WeaponProjectile : WeaponComponent
 {
     [Header ("Damage Settings")]

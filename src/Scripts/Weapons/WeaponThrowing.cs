@@ -1,7 +1,5 @@
 using UnityEngine;
 
-
-
 [RequireComponent (typeof (WeaponProjectileBoomerang))]
 public class WeaponThrowing : WeaponComponent
 {

@@ -3,7 +3,6 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 
-
 public class WeaponUIAnimation : MonoBehaviour
 {
     public Image imageFlash;

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-
 public class WeaponUITransformable : WeaponUI
 {
     private WeaponLogicTransformable transformable;

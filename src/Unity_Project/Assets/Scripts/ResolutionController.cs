@@ -31,8 +31,6 @@ public class ResolutionController : MonoBehaviour
 
     public void Initialize()
     {
-        SortResolutions();
-
         int resolutionIndex = GraphicsSettingsIndex.ResolutionIndex;
         if (resolutionIndex >= 0)
         {

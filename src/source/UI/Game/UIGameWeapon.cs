@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-
 public class UIGameWeapon : MonoBehaviour
 {
     [Header("Weapon Display")]

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-
 public class UIGamePlayerWeapons : MonoBehaviour
 {
     public RectTransform weaponUIRoot;
