@@ -20,16 +20,12 @@ namespace SimpleJSON
         internal static readonly JsonSerializerOptions Text = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
         public virtual JSONNode this[string aKey] { get { return new JSONNode(); } set { } }
-        public virtual JSONNode this[int aIndex] { get { return new JSONNode(); } set { } }
         public virtual string Value { get { return ""; } set { } }
-        public virtual int Count => 0;
 
         public int AsInt => int.TryParse(Value, NumberStyles.Integer, CultureInfo.InvariantCulture, out int v) ? v : (int)AsDouble;
         public float AsFloat => (float)AsDouble;
         public double AsDouble => double.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out double v) ? v : 0.0;
-        public bool AsBool => bool.TryParse(Value, out bool v) ? v : !string.IsNullOrEmpty(Value);
         public JSONClass AsObject => this as JSONClass;
-        public JSONArray AsArray => this as JSONArray;
 
         public virtual void Add(string aKey, JSONNode aItem) { }
 
@@ -41,16 +37,6 @@ namespace SimpleJSON
         public override string ToString()
         {
             return "null";
-        }
-
-        public static implicit operator JSONNode(string s)
-        {
-            return new JSONData(s);
-        }
-
-        public static implicit operator string(JSONNode d)
-        {
-            return d?.Value;
         }
 
         internal static JSONNode From(JsonElement e)
@@ -83,14 +69,6 @@ namespace SimpleJSON
             set { dict[aKey] = value; }
         }
 
-        public override JSONNode this[int aIndex]
-        {
-            get { return aIndex >= 0 && aIndex < dict.Count ? dict.ElementAt(aIndex).Value : new JSONNode(); }
-            set { if (aIndex >= 0 && aIndex < dict.Count) dict[dict.ElementAt(aIndex).Key] = value; }
-        }
-
-        public override int Count => dict.Count;
-
         public bool ContainsKey(string aKey)
         {
             return dict.ContainsKey(aKey);
@@ -111,14 +89,6 @@ namespace SimpleJSON
     {
         private readonly List<JSONNode> list = new List<JSONNode>();
 
-        public override JSONNode this[int aIndex]
-        {
-            get { return aIndex >= 0 && aIndex < list.Count ? list[aIndex] : new JSONNode(); }
-            set { if (aIndex >= 0 && aIndex < list.Count) list[aIndex] = value; else list.Add(value); }
-        }
-
-        public override int Count => list.Count;
-
         public override void Add(string aKey, JSONNode aItem)
         {
             list.Add(aItem);
@@ -136,7 +106,6 @@ namespace SimpleJSON
 
         public JSONData(string aData) { data = aData; }
         public JSONData(float aData) { data = aData.ToString(CultureInfo.InvariantCulture); }
-        public JSONData(bool aData) { data = aData ? "true" : "false"; }
         public JSONData(int aData) { data = aData.ToString(CultureInfo.InvariantCulture); }
 
         public override string Value

@@ -14,14 +14,7 @@ namespace UnityEngine.UI
 
     public class HorizontalLayoutGroup : LayoutGroup
     {
-        [SerializeField] private float m_Spacing;
         private readonly List<RectTransform> children = new List<RectTransform>();
-
-        public float spacing
-        {
-            get { return m_Spacing; }
-            set { m_Spacing = value; }
-        }
 
         public override void CalculateLayoutInputHorizontal()
         {
@@ -49,7 +42,7 @@ namespace UnityEngine.UI
                 rt.anchorMax = Vector2.up;
                 rt.sizeDelta = new Vector2(width, rt.sizeDelta.y);
                 rt.anchoredPosition = new Vector2(x + width * rt.pivot.x, rt.anchoredPosition.y);
-                x += width + m_Spacing;
+                x += width;
             }
         }
 

@@ -264,14 +264,10 @@ namespace UnityEngine.UI
         [Serializable]
         public class SubmitEvent : UnityEvent<string> { }
 
-        [Serializable]
-        public class OnChangeEvent : UnityEvent<string> { }
-
         [SerializeField] private Text m_TextComponent;
         [SerializeField] private int m_CharacterLimit;
         [SerializeField] private string m_Text = "";
         [SerializeField] private SubmitEvent m_OnEndEdit = new SubmitEvent();
-        [SerializeField] private OnChangeEvent m_OnValueChanged = new OnChangeEvent();
 
         public Text textComponent
         {
@@ -289,12 +285,6 @@ namespace UnityEngine.UI
         {
             get { return m_OnEndEdit; }
             set { m_OnEndEdit = value; }
-        }
-
-        public OnChangeEvent onValueChanged
-        {
-            get { return m_OnValueChanged; }
-            set { m_OnValueChanged = value; }
         }
 
         public string text
@@ -316,7 +306,6 @@ namespace UnityEngine.UI
                 {
                     m_TextComponent.text = v;
                 }
-                m_OnValueChanged.Invoke(v);
             }
         }
     }

@@ -94,14 +94,6 @@ namespace UnityEngine.EventSystems
             }
         }
 
-        public static void PointerExit(GameObject target)
-        {
-            if (Chain(hovered).Contains(target))
-            {
-                PointerEnter(null);
-            }
-        }
-
         public static void SetText(GameObject target, string text)
         {
             InputField field = target == null ? null : target.GetComponent<InputField>();

@@ -6,17 +6,9 @@ namespace UnityEngine
 {
     public static class Application
     {
-        public static bool isPlaying => true;
-
-        public static bool isEditor => false;
-
         public static string version => "1.0";
 
-        public static int targetFrameRate { get; set; } = -1;
-
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
-
-        public static string persistentDataPath => Environment.GetEnvironmentVariable("ARCHANGEL_DATA") ?? Directory.GetCurrentDirectory();
 
         public static string streamingAssetsPath => Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
 
@@ -25,8 +17,6 @@ namespace UnityEngine
             EngineHost.Log("[Application] Quit");
             EngineHost.Quit();
         }
-
-        public static void OpenURL(string url) => EngineHost.Log("[Application] OpenURL " + url);
     }
 
     public struct Resolution
@@ -56,14 +46,6 @@ namespace UnityEngine
 
         public static FullScreenMode fullScreenMode { get; set; } = FullScreenMode.FullScreenWindow;
 
-        public static bool fullScreen
-        {
-            get { return fullScreenMode != FullScreenMode.Windowed; }
-            set { fullScreenMode = value ? FullScreenMode.FullScreenWindow : FullScreenMode.Windowed; }
-        }
-
-        public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
-
         public static Resolution[] resolutions => new[]
         {
             new Resolution { width = 1280, height = 720, refreshRate = 60 },
@@ -77,8 +59,6 @@ namespace UnityEngine
             height = h;
             fullScreenMode = mode;
         }
-
-        public static void SetResolution(int w, int h, bool full) => SetResolution(w, h, full ? FullScreenMode.FullScreenWindow : FullScreenMode.Windowed);
     }
 
     public enum ShadowQuality
@@ -105,14 +85,6 @@ namespace UnityEngine
 
     public static class QualitySettings
     {
-        private static int level = 3;
-
-        public static string[] names => new[] { "Very Low", "Low", "Medium", "High", "Very High", "Ultra" };
-
-        public static int GetQualityLevel() => level;
-
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges = true) => level = index;
-
         public static int vSyncCount { get; set; } = 1;
 
         public static int antiAliasing { get; set; }

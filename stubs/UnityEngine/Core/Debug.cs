@@ -9,29 +9,13 @@ namespace UnityEngine
 
         public static void Log(object message) => EngineHost.Log(Convert.ToString(message));
 
-        public static void Log(object message, Object context) => Log(message);
-
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
-
         public static void LogWarning(object message) => EngineHost.Log("Warning: " + Convert.ToString(message));
-
-        public static void LogWarning(object message, Object context) => LogWarning(message);
-
-        public static void LogWarningFormat(string format, params object[] args) => LogWarning(string.Format(format, args));
 
         public static void LogError(object message) => EngineHost.Log("Error: " + Convert.ToString(message));
 
-        public static void LogError(object message, Object context) => LogError(message);
-
-        public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
-
         public static void LogException(Exception exception) => EngineHost.Log("Exception: " + exception);
 
-        public static void LogException(Exception exception, Object context) => LogException(exception);
-
         public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0f, bool depthTest = true) { }
-
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color = default(Color), float duration = 0f, bool depthTest = true) { }
 
         public static void Break() => EngineHost.Log("[Debug] Break");
     }

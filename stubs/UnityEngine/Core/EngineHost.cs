@@ -46,8 +46,6 @@ namespace UnityEngine
 
         public static bool QuitRequested { get; internal set; }
 
-        public static string ActiveSceneName => active.name;
-
         internal static int ActiveHandle => buildHandle != 0 ? buildHandle : active.handle;
 
         internal static Scene ActiveScene => active;
@@ -91,12 +89,6 @@ namespace UnityEngine
             int i = scenes.FindIndex(s => s.Key == name);
             if (i >= 0) scenes[i] = new KeyValuePair<string, Action>(name, build);
             else scenes.Add(new KeyValuePair<string, Action>(name, build));
-        }
-
-        public static void RegisterPrefab(string name, GameObject prefab)
-        {
-            if (prefab.sceneHandle != AssetHandle) prefab.MoveToScene(AssetHandle);
-            prefabs[name] = prefab;
         }
 
         public static GameObject GetPrefab(string name)
@@ -189,13 +181,6 @@ namespace UnityEngine
                 foreach (Transform child in all[i].transform) all.Add(child.gameObject);
             }
             return all;
-        }
-
-        internal static Scene SceneOf(int handle)
-        {
-            if (handle == active.handle) return active;
-            if (handle == DontDestroyHandle) return new Scene("DontDestroyOnLoad", -1, handle);
-            return new Scene(handle == AssetHandle ? "" : "Scene" + handle, -1, handle);
         }
 
         internal static void Register(GameObject go)
@@ -421,8 +406,6 @@ namespace UnityEngine
 
         internal static void CancelInvokes(MonoBehaviour owner, string method) => invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
 
-        internal static bool IsInvoking(MonoBehaviour owner, string method) => invokes.Exists(i => i.owner == owner && (method == null || i.method == method));
-
         private static void RunInvokes()
         {
             foreach (Invocation i in invokes.ToArray())
@@ -508,8 +491,6 @@ namespace UnityEngine
 
         internal static int SceneIndex(string name) => scenes.FindIndex(s => s.Key == name);
 
-        internal static string SceneName(int index) => index >= 0 && index < scenes.Count ? scenes[index].Key : null;
-
         internal static bool RequestScene(string name, LoadSceneMode mode)
         {
             if (name == null || SceneIndex(name) < 0)
@@ -556,7 +537,6 @@ namespace UnityEngine
             if (mode == LoadSceneMode.Single)
             {
                 active = scene;
-                Time.levelLoadTime = Time.now;
             }
             Log("[Scene] " + name);
             List<MonoBehaviour> built = deferred = new List<MonoBehaviour>();
@@ -576,14 +556,6 @@ namespace UnityEngine
             }
             Activate(built);
             SceneManager.RaiseLoaded(scene, mode);
-        }
-
-        public static void SetFocus(bool hasFocus)
-        {
-            foreach (MonoBehaviour mb in behaviours.ToArray())
-            {
-                if (!mb.destroyed && mb.gameObject.activeInHierarchy) Message(mb, "OnApplicationFocus", hasFocus);
-            }
         }
 
         internal static void Quit()

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's legacy Input (UnityEngine): keys, buttons and axes the host presses.
+// Stand-in for the Unity engine's legacy Input (UnityEngine): keys the host presses and text it types.
 using System;
 using System.Collections.Generic;
 
@@ -29,7 +29,6 @@ namespace UnityEngine
     public static class Input
     {
         private static readonly HashSet<string> held = new HashSet<string>(), down = new HashSet<string>(), up = new HashSet<string>();
-        private static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         private static string typed = "";
 
         internal static void Reset()
@@ -37,7 +36,6 @@ namespace UnityEngine
             held.Clear();
             down.Clear();
             up.Clear();
-            axes.Clear();
             typed = "";
             mousePosition = Vector3.zero;
         }
@@ -71,53 +69,19 @@ namespace UnityEngine
 
         public static void SetKey(KeyCode key, bool pressed) => Set(Key(key), pressed);
 
-        public static void SetButton(string buttonName, bool pressed) => Set("button:" + buttonName, pressed);
-
-        public static void SetMouseButton(int button, bool pressed) => Set(Key(KeyCode.Mouse0 + button), pressed);
-
-        public static void SetAxis(string axisName, float value) => axes[axisName] = value;
-
-        public static void SetMousePosition(Vector3 position) => mousePosition = position;
-
         public static void TypeText(string text)
         {
             typed += text;
             foreach (char c in text) down.Add(Key(c.ToString()));
         }
 
-        public static bool GetKey(KeyCode key) => held.Contains(Key(key));
-
         public static bool GetKeyDown(KeyCode key) => down.Contains(Key(key));
 
         public static bool GetKeyUp(KeyCode key) => up.Contains(Key(key));
 
-        public static bool GetKey(string name) => held.Contains(Key(name));
-
-        public static bool GetKeyDown(string name) => down.Contains(Key(name));
-
-        public static bool GetKeyUp(string name) => up.Contains(Key(name));
-
-        public static bool GetButton(string buttonName) => held.Contains("button:" + buttonName);
-
         public static bool GetButtonDown(string buttonName) => down.Contains("button:" + buttonName);
 
-        public static bool GetButtonUp(string buttonName) => up.Contains("button:" + buttonName);
-
-        public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
-
-        public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
-
-        public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
-
-        public static float GetAxis(string axisName)
-        {
-            float v;
-            return axes.TryGetValue(axisName, out v) ? v : 0f;
-        }
-
         public static Vector3 mousePosition { get; private set; }
-
-        public static bool anyKey => held.Count > 0;
 
         public static bool anyKeyDown => down.Count > 0;
 

@@ -25,8 +25,6 @@ namespace UnityEngine
 
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
 
-        public static Object Load(string path) => Load(path, typeof(Object));
-
         public static Object Load(string path, Type type)
         {
             Object asset;
@@ -54,13 +52,6 @@ namespace UnityEngine
                 if (asset != null) found.Add(asset);
             }
             return found.ToArray();
-        }
-
-        public static AsyncOperation UnloadUnusedAssets()
-        {
-            AsyncOperation op = new AsyncOperation();
-            op.Complete();
-            return op;
         }
 
         private static Object Read(string file, Type type)

@@ -24,20 +24,6 @@ namespace UnityEngine.SceneManagement
 
         public int handle { get; }
 
-        public bool isLoaded => handle > 0;
-
-        public bool IsValid() => handle > 0;
-
-        public static bool operator ==(Scene a, Scene b)
-        {
-            return a.handle == b.handle;
-        }
-
-        public static bool operator !=(Scene a, Scene b)
-        {
-            return a.handle != b.handle;
-        }
-
         public override bool Equals(object other) => other is Scene s && s.handle == handle;
 
         public override int GetHashCode() => handle;
@@ -55,10 +41,6 @@ namespace UnityEngine.SceneManagement
 
         public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) => EngineHost.RequestScene(sceneName, mode);
 
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) => EngineHost.RequestScene(EngineHost.SceneName(sceneBuildIndex), mode);
-
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) => EngineHost.RequestSceneAsync(sceneName, mode);
-
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) => EngineHost.RequestSceneAsync(EngineHost.SceneName(sceneBuildIndex), mode);
     }
 }

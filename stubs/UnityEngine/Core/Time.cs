@@ -4,13 +4,13 @@ namespace UnityEngine
     public static class Time
     {
         internal const float FrameSeconds = 1f / 60f;
-        internal static double now, unscaledNow, fixedNow, levelLoadTime;
+        internal static double now, unscaledNow, fixedNow;
         internal static bool inFixed;
         private static float scale = 1f;
 
         internal static void Reset()
         {
-            now = unscaledNow = fixedNow = levelLoadTime = 0;
+            now = unscaledNow = fixedNow = 0;
             inFixed = false;
             scale = 1f;
             fixedDeltaTime = FrameSeconds;
@@ -33,12 +33,8 @@ namespace UnityEngine
 
         public static float fixedDeltaTime { get; set; } = FrameSeconds;
 
-        public static float fixedTime => (float)fixedNow;
-
         public static int frameCount { get; internal set; }
 
         public static float realtimeSinceStartup => (float)unscaledNow;
-
-        public static float timeSinceLevelLoad => (float)(now - levelLoadTime);
     }
 }

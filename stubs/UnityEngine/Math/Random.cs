@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine's Random (UnityEngine): a seedable xorshift128 generator like Unity's.
-using System;
-
 namespace UnityEngine
 {
     public static class Random
@@ -40,45 +38,6 @@ namespace UnityEngine
             if (minInclusive == maxExclusive) return minInclusive;
             if (maxExclusive > minInclusive) return (int)(minInclusive + Next() % (uint)(maxExclusive - minInclusive));
             return (int)(minInclusive - Next() % (uint)(minInclusive - maxExclusive));
-        }
-
-        public static Vector3 onUnitSphere
-        {
-            get
-            {
-                float z = Range(-1f, 1f);
-                float a = Range(0f, 2f * Mathf.PI);
-                float r = (float)Math.Sqrt(1f - z * z);
-                return new Vector3(r * (float)Math.Cos(a), r * (float)Math.Sin(a), z);
-            }
-        }
-
-        public static Vector3 insideUnitSphere => onUnitSphere * (float)Math.Pow(value, 1.0 / 3.0);
-
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                float a = Range(0f, 2f * Mathf.PI);
-                float r = (float)Math.Sqrt(value);
-                return new Vector2(r * (float)Math.Cos(a), r * (float)Math.Sin(a));
-            }
-        }
-
-        public static Quaternion rotation
-        {
-            get
-            {
-                Quaternion q;
-                float d;
-                do
-                {
-                    q = new Quaternion(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f));
-                    d = Quaternion.Dot(q, q);
-                }
-                while (d > 1f || d < 1e-6f);
-                return q.normalized;
-            }
         }
     }
 }
