@@ -33,27 +33,24 @@ public class BootTests
     }
 
     [Fact]
-    public void TheLoadingScreenShowsProgressTipsAndTheMostUsedControls()
+    public void TheLoadingScreenBeforeAnArcadeMatchShowsProgressTipsAndThePlayersControls()
     {
-        TestGame.Start("SceneTitle");
-        GameSession.New();
-        GameSession.Instance.SetControlLayout(1, "GamepadB");
-        GameSession.Instance.SetControlLayout(2, "GamepadB");
-        GameSession.Instance.SetControlLayout(3, "GamepadA");
-        Preloader.Instance.LoadScene("SceneTitle", true);
-        TestGame.Play("wait 10");
+        TestGame.Start("SceneArcade");
+        TestGame.Play("wait 0.5s; connect; press 1 Boost; click ButtonMech1; click ButtonNormal");
+        TestGame.Until("ScenePreGame", 20f);
+        TestGame.Play("wait 3.1s");
 
         Preloader preloader = Preloader.Instance;
-        Assert.True(preloader.isActive);
+        Assert.True(preloader.isActive && preloader.controlsOverlay.activeSelf);
         Assert.Contains(preloader.tipsText.text, preloader.tips);
         PreloaderControlDisplay controls = Object.FindObjectOfType<PreloaderControlDisplay>();
-        Assert.Equal(new[] { false, true, false }, controls.controlDisplay.Select(d => d.activeSelf));
-        Assert.Equal(new[] { true, true, false, false }, controls.controlUsers.Select(u => u.activeSelf));
+        Assert.Equal(new[] { true, false, false }, controls.controlDisplay.Select(d => d.activeSelf));
+        Assert.Equal(new[] { true, false, false, false }, controls.controlUsers.Select(u => u.activeSelf));
 
-        TestGame.Play("wait 3s");
+        TestGame.Until(GameSession.Instance.mapScene, 5f);
+        TestGame.Play("wait 2s");
         Assert.False(preloader.isActive);
         Assert.Equal(1f, preloader.progressBar.fillAmount);
-        Assert.Equal(2, TestGame.Log.Count(l => l == "[Scene] SceneTitle"));
     }
 
     [Fact]

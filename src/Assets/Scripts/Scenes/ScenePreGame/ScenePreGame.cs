@@ -31,6 +31,6 @@ public class ScenePreGame : MonoBehaviour
 			return;
 		}
 
-		Preloader.Instance.LoadScene(GameSession.Instance.mapScene);
+		Preloader.Instance.LoadScene(GameSession.Instance.mapScene, true);
 	}
 }
