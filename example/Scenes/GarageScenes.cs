@@ -54,6 +54,7 @@ public static class GarageScenes
         MechPreviewController previewController = Build.Add<MechPreviewController>("MechPreviewController");
         previewController.mechPreview = dummy;
         previewController.rotator = dummy.GetComponent<MechPreviewRotator>();
+        previewController.rotator.playerInput = input;
         previewController.playerInput = input;
         previewController.userInterface = canvas.GetComponent<CanvasGroup>();
         garage.mechPreviewController = previewController;

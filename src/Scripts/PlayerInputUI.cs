@@ -88,6 +88,8 @@ public class PlayerInputUI : MonoBehaviour {
         rewiredPlayer.AddInputEventDelegate(OnStart, UpdateLoopType.Update, InputActionEventType.ButtonJustPressed, "UIStart");
         rewiredPlayer.AddInputEventDelegate(OnMoreInfo, UpdateLoopType.Update, InputActionEventType.ButtonJustPressed, "UIMoreInfo");
         rewiredPlayer.AddInputEventDelegate(OnSelect, UpdateLoopType.Update, InputActionEventType.ButtonJustPressed, "UISelect");
+        rewiredPlayer.AddInputEventDelegate(OnCheckCamera, UpdateLoopType.Update, "PanCameraX");
+        rewiredPlayer.AddInputEventDelegate(OnCheckCamera, UpdateLoopType.Update, "PanCameraY");
 
         if (inputModule != null) {
             // Assign this UI to the player's id
@@ -186,6 +188,15 @@ public class PlayerInputUI : MonoBehaviour {
         DoAction(onSelect);
     }
 
+    void OnCheckCamera(InputActionEventData data) {
+        if (data.actionName == "PanCameraX") {
+            camera.x = data.GetAxis();
+        }
+        else if (data.actionName == "PanCameraY") {
+            camera.y = data.GetAxis();
+        }
+    }
+
     private void DoAction(Action action) {
         if (enabled && action != null) {
             action();
@@ -211,6 +222,7 @@ public class PlayerInputUI : MonoBehaviour {
         rewiredPlayer.RemoveInputEventDelegate(OnMoreInfo);
         rewiredPlayer.RemoveInputEventDelegate(OnSelect);
         rewiredPlayer.RemoveInputEventDelegate(OnCancel);
+        rewiredPlayer.RemoveInputEventDelegate(OnCheckCamera);
 
         if (rewiredPlayer.controllers != null && rewiredPlayer.controllers.maps != null) {
             rewiredPlayer.controllers.maps.SetMapsEnabled(false, "Menu");

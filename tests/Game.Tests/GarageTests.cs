@@ -196,12 +196,18 @@ public class GarageTests
         Click("ButtonMech1", "ButtonGestures");
         UIHost.PointerEnter(TestGame.Find("POINT Gesture Button"));
         Assert.True(Object.FindObjectOfType<DummyMechPreview>().animator.GetCurrentAnimatorStateInfo(0).IsName("gesturePoint"));
-        Click("POINT Gesture Button", "ButtonGestureBack", "ButtonWinPoses", "VICTORY Gesture Button", "ButtonWinPoseResetRotation");
+        Click("POINT Gesture Button", "ButtonGestureBack", "ButtonWinPoses");
+        TestGame.Play("axis 1 PanCameraX 1; wait 0.5s; axis 1 PanCameraX 0");
+        Click("VICTORY Gesture Button");
         Assert.Equal("POINT", Mech(0).activeGesture.displayName);
+        float angle = Mech(0).activeWinposeYRotation;
+        Assert.NotEqual(180f, angle);
 
         Open(false);
         Assert.Equal(2, Mech(0).activeGesture.id);
         Assert.Equal("VICTORY", Mech(0).activeWinPose.displayName);
+        Assert.Equal(angle, Mech(0).activeWinposeYRotation);
+        Click("ButtonMech1", "ButtonWinPoses", "ButtonWinPoseResetRotation");
         Assert.Equal(180f, Mech(0).activeWinposeYRotation);
     }
 

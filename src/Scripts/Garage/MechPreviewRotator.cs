@@ -4,6 +4,8 @@ public class MechPreviewRotator : MonoBehaviour
 {
     public Transform target;
     public float degreesPerSecond = 20f;
+    public PlayerInputUI playerInput;
+    public float turnDegreesPerSecond = 90f;
 
     private bool rotationEnabled = true;
     private Quaternion startRotation;
@@ -28,6 +30,10 @@ public class MechPreviewRotator : MonoBehaviour
         if (rotationEnabled)
         {
             target.Rotate(0, degreesPerSecond * Time.deltaTime, 0);
+        }
+        else
+        {
+            target.Rotate(0, playerInput.CameraX * turnDegreesPerSecond * Time.deltaTime, 0);
         }
     }
 }
