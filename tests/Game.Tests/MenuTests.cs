@@ -130,13 +130,19 @@ public class MenuTests
         Assert.False(Settings.AllowCancels);
         Assert.Equal(1.25f, Settings.CameraDistanceModifier, 3);
         Assert.Equal(1, PlayerPrefs.GetInt("Settings.indexLanguage"));
-        Assert.Equal(SystemLanguage.English, LocalizationManager.Instance.ActiveLanguage);
+        Assert.Equal("Japanese", PlayerPrefs.GetString("Settings.language"));
 
         TestGame.Restart("SceneTitle");
         TestGame.Play("wait 1s; click ButtonOptions; click ButtonOptionsGameplay; wait 5");
         Assert.Equal("On", Label("OptionSkipIntroValue"));
         Assert.Equal("Off", Label("OptionAllowCancelsValue"));
         Assert.Equal("Japanese", Label("OptionLanguageValue"));
+        TestGame.Play("click ButtonOptionsControls; wait 5; click BindBoostButton; wait 5");
+        Assert.Equal("Boost に割り当てるキーを押してください", Label("PollMessage"));
+
+        TestGame.Play("map Keyboard B; wait 10; click ButtonOptionsGameplay; wait 5; click OptionLanguagePrev; click ButtonOptionsControls; wait 5; click BindBoostButton; wait 5");
+        Assert.Equal("Press a key for Boost", Label("PollMessage"));
+        Assert.Equal("English", PlayerPrefs.GetString("Settings.language"));
     }
 
     [Fact]
