@@ -209,7 +209,7 @@ public static class MapScenes
             "kbmPosXKeybind", key("MoveX", AxisRange.Positive), "kbmNegXKeybind", key("MoveX", AxisRange.Negative),
             "kbmBoostKeybind", key("Boost", AxisRange.Positive), "kbmLockKeybind", key("LockOn", AxisRange.Positive),
             "gpdBoostKeybind", pad("Boost"), "gpdLockKeybind", pad("LockOn"), "spriteDictionary", sprites,
-            "script", Script("TutorialMovement", 4), "textScroller", Scroller(movement.transform, "MovementText"));
+            "script", Script("TutorialMovement", "tutorial_Script_Move", "tutorial_Script_Boost", "tutorial_Script_Dodge", "tutorial_Script_Lockon"), "textScroller", Scroller(movement.transform, "MovementText"));
         string[][] lists =
         {
             new[] { "baseMovementList", "baseMoveObjectives", "baseForward", "baseBack", "baseRight", "baseLeft" },
@@ -232,7 +232,7 @@ public static class MapScenes
             "gpdShoulderKeybind", pad("UseWeaponShoulder"), "gpdRearKeybind", pad("UseWeaponBack"),
             "gpdRightHandKeybind", pad("UseWeaponRight"), "gpdLeftHandKeybind", pad("UseWeaponLeft"),
             "gpdRightSpecialKeybind", pad("UseWeaponRightSpecial"), "gpdLeftSpecialKeybind", pad("UseWeaponLeftSpecial"),
-            "spriteDictionary", sprites, "script", Script("TutorialCombat", 3), "textScroller", Scroller(combatUI.transform, "CombatText"));
+            "spriteDictionary", sprites, "script", Script("TutorialCombat", "tutorial_Script_Melee", "tutorial_Script_Ranged", "tutorial_Script_Aux"), "textScroller", Scroller(combatUI.transform, "CombatText"));
         Checklist(combatUI, new[] { "meleeList", "meleeObjectives", "hasAtkForward", "hasAtkBack", "hasAtkLeft", "hasAtkRight", "hasAtkNeutral", "hasMeleeSpecial" });
         Checklist(combatUI, new[] { "handRangedList", "handRangedObjectives", "hasShoot", "hasReloaded" });
         Checklist(combatUI, new[] { "auxRangedList", "auxRangedObjectives", "hasAtkShoulder", "hasAtkRear" });
@@ -241,6 +241,7 @@ public static class MapScenes
         handler.movementUI = movement;
         handler.navigators = new TutorialNavigator[] { combat };
         handler.moveDuration = 0.3f;
+        GameObject.Find("GameMain").GetComponent<GamePlayers>().aiReference = Resources.Load<AIVariableReference>("Data/AIVariables_Tutorial");
     }
 
     static void Set(object target, params object[] pairs)
@@ -248,13 +249,13 @@ public static class MapScenes
         for (int i = 0; i < pairs.Length; i += 2) Rig.Set(target, (string)pairs[i], pairs[i + 1]);
     }
 
-    static TutorialScript Script(string name, int stages)
+    static TutorialScript Script(string name, params string[] stages)
     {
         TutorialScript script = ScriptableObject.CreateInstance<TutorialScript>();
         script.name = name;
         script.scrollDelay = 0.5f;
-        script.tutorialStages = new TutorialScript.TutorialStage[stages];
-        for (int i = 0; i < stages; i++) script.tutorialStages[i] = new TutorialScript.TutorialStage { messageScript = name + "_" + i };
+        script.tutorialStages = new TutorialScript.TutorialStage[stages.Length];
+        for (int i = 0; i < stages.Length; i++) script.tutorialStages[i] = new TutorialScript.TutorialStage { messageScript = stages[i] };
         return script;
     }
 

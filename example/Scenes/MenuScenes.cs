@@ -184,10 +184,10 @@ public static class MenuScenes
         keys.focusOnSelect = keys.options[0].button.gameObject;
 
         PopupPollForInput poll = Panel("PopupPollForInput", popup.transform).AddComponent<PopupPollForInput>();
-        poll.textMessage = Build.Text("PollMessage", poll.transform, "Press a key for {0}").gameObject.AddComponent<LocalizedText>();
+        poll.textMessage = Build.Text("PollMessage", poll.transform, "options_PollForInput").gameObject.AddComponent<LocalizedText>();
         poll.timer = Build.Image("PollTimer", poll.transform).rectTransform;
         poll.keyboardSettings = keys;
-        poll.defaultMessage = "Press a key for {0}";
+        poll.defaultMessage = "options_PollForInput";
         keys.popupPollForInput = poll;
     }
 

@@ -121,7 +121,7 @@ public static class SetupScenes
 
         config.startGamePanel = Build.Object("PanelStartGame", t, typeof(RectTransform));
         config.startGamePanel.SetActive(false);
-        config.startTimerLabel = Localized("TextStartTimer", config.startGamePanel.transform, "STARTING IN {0}");
+        config.startTimerLabel = Localized("TextStartTimer", config.startGamePanel.transform, "customgame_StartTimer");
         config.promptStartGame = Build.Object("PromptStartGame", t, typeof(RectTransform));
         config.promptOnePlayer = Build.Object("PromptOnePlayer", t, typeof(RectTransform));
         config.promptOneTeam = Build.Object("PromptOneTeam", t, typeof(RectTransform));

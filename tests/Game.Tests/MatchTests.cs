@@ -231,18 +231,20 @@ public class MatchTests
 
         TestGame.Play($"press {k} LockOn; wait 0.3s; press {k} LockOn; wait 0.3s; press {k} LockOn; wait 0.5s");
         Assert.True(TestGame.Find("meleeList").activeSelf);
-        TestGame.Play($"press {k} LockOn; wait 0.3s");
+        TestGame.Play($"press {k} LockOn; wait 20s");
+        Assert.All(TestGame.Find("meleeList").GetComponentsInChildren<ChecklistObjective>(), o => Assert.Equal(0, o.progress));
+        Assert.Equal("Your right hand strikes in the direction you hold. Try every strike and the special.", TestGame.Find("CombatText").GetComponent<Text>().text);
 
         foreach (string move in new[] { "MoveZ 1", "MoveZ 1", "MoveZ -1", "MoveZ -1", "MoveX 1", "MoveX 1", "MoveX -1", "MoveX -1", "MoveX 0", "MoveX 0" })
         {
-            TestGame.Play($"axis {k} {move}; wait 0.1s; press {k} UseWeaponLeft; wait 0.1s; axis {k} {move.Split(' ')[0]} 0; wait 1.3s");
+            TestGame.Play($"axis {k} {move}; wait 0.1s; press {k} UseWeaponRight; wait 0.1s; axis {k} {move.Split(' ')[0]} 0; wait 1.3s");
         }
-        TestGame.Play($"press {k} UseWeaponLeftSpecial; wait 1s; press {k} UseWeaponLeftSpecial; wait 1s");
+        TestGame.Play($"press {k} UseWeaponRightSpecial; wait 1s; press {k} UseWeaponRightSpecial; wait 1s");
         Assert.True(TestGame.Find("handRangedList").activeSelf);
 
         for (int i = 0; i < 2; i++)
         {
-            TestGame.Play($"hold {k} UseWeaponRight; wait 1s; release {k} UseWeaponRight; wait 0.5s; press {k} UseWeaponRightSpecial; wait 1.5s");
+            TestGame.Play($"hold {k} UseWeaponLeft; wait 1s; release {k} UseWeaponLeft; wait 0.5s; press {k} UseWeaponLeftSpecial; wait 1.5s");
         }
         Assert.True(TestGame.Find("auxRangedList").activeSelf);
 

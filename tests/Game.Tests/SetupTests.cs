@@ -68,7 +68,7 @@ public class SetupTests
         TestGame.Play("press 2 UIMoveUp; press 2 UIMoveRight; press 2 UIMoveRight");
         TestGame.Play("click ButtonAdvanced1; click ButtonNextHealth1; click ButtonNextBoost1; click ButtonNextBoost1; click ButtonAdvancedBack1");
         TestGame.Play("click ButtonReady1; press 2 UIStart");
-        Assert.Equal("STARTING IN 3", TextOf("TextStartTimer"));
+        Assert.Equal("Starting in 3", TextOf("TextStartTimer"));
         TestGame.Play("wait 3.5s");
 
         GameSession s = GameSession.Instance;
