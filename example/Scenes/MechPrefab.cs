@@ -334,6 +334,7 @@ public static class MechPrefab
 }
 
 // Sends the animation events that Unity's clips hold: when the animator's current state passes a cue's normalized time, the cue's message goes to this object.
+// A state whose clip has run out goes back to the default state, as the controller's exit transitions do; a clip whose cues run on past its end loops.
 public class AnimationEvents : MonoBehaviour
 {
     [Serializable]
@@ -376,6 +377,9 @@ public class AnimationEvents : MonoBehaviour
             if (cue.state == state && cue.time > last && cue.time <= time) gameObject.SendMessage(cue.message, SendMessageOptions.DontRequireReceiver);
         }
         last = time;
+        string idle = defaultState ?? "";
+        AnimatorStateInfo info = animator.GetCurrentAnimatorStateInfo(0);
+        if (state != idle && info.IsName(state) && info.normalizedTime >= 1f && !cues.Exists(c => c.state == state && c.time > 1f)) animator.Play(idle, -1, 0f);
     }
 }
 

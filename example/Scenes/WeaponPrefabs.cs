@@ -155,7 +155,11 @@ public static class WeaponPrefabs
         hitscan.animWeaponLoop = "BeamPistol_Fire";
         hitscan.animWeaponEnd = "BeamPistol_Close";
         hitscan.prefireFX = Rig.Particle(pistol, "Prefire");
-        Animation own = pistol.AddComponent<Animation>();
+        // The pistol's own clips and the WeaponAnimation that plays them sit on its model, out of reach of the mech's collider resets, which look at a weapon's root.
+        Object.DestroyImmediate(pistol.GetComponent<WeaponAnimation>());
+        GameObject model = Rig.Child(pistol, "Model");
+        Animation own = model.AddComponent<Animation>();
+        model.AddComponent<WeaponAnimation>().animation = own;
         foreach (string clip in new[] { hitscan.animWeaponStart, hitscan.animWeaponLoop, hitscan.animWeaponEnd }) own.AddClip(new AnimationClip { name = clip, length = 0.2f }, clip);
         Cue(pistol, "aimBeamPistol", "FireOne", 0.8f);
         Finish(pistol);
@@ -337,7 +341,6 @@ public static class WeaponPrefabs
         mega.heatPerTick = 40;
         mega.auxSlot = WeaponAuxSlot.Back;
         Cue(laser, "chargeMegaLaser", "SpawnProjectile", 0.6f);
-        Cue(laser, "beamMegaLaser", "SpawnProjectile", 0.6f);
         Finish(laser);
 
         GameObject rail = Part("Weapon_Railgun", null, Type.Ranged, Type.Null, Control.HoldAndRelease);
@@ -612,6 +615,6 @@ public class WeaponEventRelay : MonoBehaviour
     void Send(string eventName)
     {
         WeaponBase active = GetComponentInParent<PlayerWeapon>().GetActiveWeaponRoot();
-        if (active != null) active.Get<WeaponAnimation>().OnAnimationEvent(eventName);
+        if (active != null) active.GetComponentInChildren<WeaponAnimation>().OnAnimationEvent(eventName);
     }
 }

@@ -149,26 +149,36 @@ public class WeaponTests
     }
 
     [Fact]
-    public void BeamsHitInstantlyAndTheMegaLaserOverheats()
+    public void BeamsHitInstantlyTheMegaLaserStopsOnReleaseAndOverheatAndTheRailgunRecharges()
     {
         Duel.Start(new[] { null, "Weapon_BeamPistol", null, "Weapon_MegaLaser" }, Unarmed);
         float hp = Match.Health(2);
         TestGame.Play($"hold {P1} UseWeaponRight; wait 1s; release {P1} UseWeaponRight; wait 0.5s");
         Assert.True(Match.Health(2) < hp);
+        TestGame.Play($"press {P1} LockOn; press {P1} Boost; wait 1s; hold {P1} UseWeaponRight; wait 1s; release {P1} UseWeaponRight");
+        Assert.Null(Duel.Arm(1, Right).Get<WeaponLogic>().lockTarget);
+        TestGame.Play($"press {P1} LockOn; wait 0.5s");
         WeaponLogicMegaLaser laser = Duel.Arm(1, Back).Get<WeaponLogicMegaLaser>();
-        hp = Match.Health(2);
-        TestGame.Play($"hold {P1} UseWeaponBack; wait 1s");
-        Assert.True(laser.isFiring);
-        Assert.True(Match.Health(2) < hp);
-        TestGame.Play("wait 2s");
-        Assert.False(laser.isFiring);
-        TestGame.Play($"release {P1} UseWeaponBack");
+        foreach (float held in new[] { 1f, 3f, 1f })
+        {
+            hp = Match.Health(2);
+            TestGame.Play($"hold {P1} UseWeaponBack; wait {held}s");
+            Assert.True(Match.Health(2) < hp);
+            Assert.Equal(held < 2, laser.isFiring);
+            TestGame.Play($"release {P1} UseWeaponBack; wait 1s");
+            hp = Match.Health(2);
+            TestGame.Play("wait 2s");
+            Assert.Equal(hp, Match.Health(2));
+        }
 
         Duel.Start(new[] { null, null, null, "Weapon_Railgun" }, Unarmed);
-        hp = Match.Health(2);
         float z = Match.Mech(1).transform.position.z;
-        TestGame.Play($"hold {P1} UseWeaponBack; wait 1s; release {P1} UseWeaponBack; wait 0.5s");
-        Assert.True(hp - Match.Health(2) >= 100);
+        for (int shot = 0; shot < 2; shot++)
+        {
+            hp = Match.Health(2);
+            TestGame.Play($"hold {P1} UseWeaponBack; wait 1s; release {P1} UseWeaponBack; wait 3.5s");
+            Assert.True(hp - Match.Health(2) >= 100);
+        }
         Assert.True(Match.Mech(1).transform.position.z < z - 1);
     }
 

@@ -104,7 +104,6 @@ public class WeaponLogicHitscan : WeaponLogicGun {
 	}
 
 	public void OnFire(string eventName) {
-		if (eventName != OnAutoMissileFire) return;
 		if (lockTarget == null) {
 			PlayStow();
 		}
