@@ -44,9 +44,11 @@ public static class WeaponPrefabs
 
     static void Projectiles()
     {
-        GameObject shot = Build.Prefab("Projectile", typeof(Rigidbody), typeof(Projectile), typeof(WeaponColor));
+        GameObject shot = Build.Prefab("Projectile", typeof(Rigidbody), typeof(Projectile), typeof(WeaponColor), typeof(SphereCollider));
         Projectile projectile = shot.GetComponent<Projectile>();
         Shell(shot, projectile);
+        shot.GetComponent<SphereCollider>().isTrigger = true;
+        shot.layer = LayerMask.NameToLayer("Ignore Raycast");
 
         GameObject boomerang = Build.Prefab("ProjectileBoomerang", typeof(Rigidbody), typeof(ProjectileBoomerang), typeof(WeaponColor));
         Shell(boomerang, boomerang.GetComponent<ProjectileBoomerang>());
@@ -59,8 +61,10 @@ public static class WeaponPrefabs
         anchor.GetComponent<BoxCollider>().isTrigger = true;
         anchor.GetComponent<BoxCollider>().size = new Vector3(4, 4, 4);
 
-        GameObject missileObject = Build.Prefab("Missile", typeof(Rigidbody), typeof(Missile), typeof(WeaponColor));
+        GameObject missileObject = Build.Prefab("Missile", typeof(Rigidbody), typeof(Missile), typeof(WeaponColor), typeof(SphereCollider));
         missileObject.GetComponent<Rigidbody>().useGravity = false;
+        missileObject.GetComponent<SphereCollider>().isTrigger = true;
+        missileObject.layer = LayerMask.NameToLayer("Ignore Raycast");
         Rig.Colors(missileObject.GetComponent<WeaponColor>());
         Missile missile = missileObject.GetComponent<Missile>();
         missile.missileExplosion = EngineHost.GetPrefab("FX_Explosion");

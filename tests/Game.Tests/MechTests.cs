@@ -94,6 +94,22 @@ public class MechTests
     }
 
     [Fact]
+    public void AComputerShotAtWithTheRifleAndMissilesReacts()
+    {
+        Duel(ComputerLevel.None, ComputerLevel.Casual);
+        BaseAI ai = Match.Mech(2).GetComponent<BaseAI>();
+        float hp = Match.Health(2);
+        foreach (string weapon in new[] { "UseWeaponRight", "UseWeaponShoulder" })
+        {
+            Match.Until(() => ai.canReact, 3);
+            TestGame.Play($"press {K} {weapon}");
+            Match.Until(() => !ai.canReact, 3);
+        }
+        TestGame.Play("wait 1s");
+        Assert.True(Match.Health(2) < hp);
+    }
+
+    [Fact]
     public void CustomGameHandicapsReachTheSpawnedMech()
     {
         Match.Start("MapProvingGround", GameMode.Elimination, 0, s =>

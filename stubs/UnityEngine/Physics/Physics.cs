@@ -147,6 +147,10 @@ namespace UnityEngine
             float best = maxDistance;
             foreach (Collider c in LiveColliders())
             {
+                if (c.gameObject.layer == LayerMask.NameToLayer("Ignore Raycast"))
+                {
+                    continue;
+                }
                 float distance;
                 Vector3 normal;
                 if (c.RayHit(origin, dir, radius, out distance, out normal) && distance <= best)
