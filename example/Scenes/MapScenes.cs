@@ -157,12 +157,13 @@ public static class MapScenes
         GameObject floor = Build.Object("DojoFloor");
         floor.AddComponent<MeshFilter>();
         MeshRenderer floorRenderer = floor.AddComponent<MeshRenderer>();
+        GameObject.Find("Ground").GetComponent<BoxCollider>().size = new Vector3(240, 10, 240);
 
         GameObject pit = Build.Object("DojoPit");
-        pit.transform.position = new Vector3(0, -150, 0);
+        pit.transform.position = new Vector3(0, -50, 0);
         BoxCollider pitBox = pit.AddComponent<BoxCollider>();
         pitBox.isTrigger = true;
-        pitBox.size = new Vector3(2000, 100, 2000);
+        pitBox.size = new Vector3(2000, 20, 2000);
         pit.AddComponent<MapHazardCollider>();
 
         GameObject effectObject = Build.Object("DojoMapEffect");

@@ -308,7 +308,7 @@ public class MatchTests
     }
 
     [Fact]
-    public void AMechKnockedOutOfTheRingIsDestroyed()
+    public void AMechKnockedOutOfTheRingOrWalkingIntoThePitIsDestroyed()
     {
         Match.Start("MapProvingGround", GameMode.Elimination, 0, ComputerLevel.None, ComputerLevel.Casual);
         Match.UntilPlaying();
@@ -317,6 +317,14 @@ public class MatchTests
         Assert.True(Math.Abs(Match.Mech(2).transform.position.z) > 200);
         TestGame.Until("ScenePostGame", 10);
         Assert.Equal(new[] { 1 }, GameSession.Instance.endGame.winners);
+
+        Match.Start("MapDojo", GameMode.Elimination, 0, ComputerLevel.None, ComputerLevel.None);
+        Match.UntilPlaying();
+        TestGame.Play($"axis {Match.Keyboard} MoveZ -1");
+        Match.Until(() => Match.Health(1) <= 0, 10);
+        Assert.Equal("HAZARD", Match.Mech(1).GetComponentInChildren<UIGameWarningOverlay>().textBigMessage.text);
+        TestGame.Until("ScenePostGame", 10);
+        Assert.Equal(new[] { 2 }, GameSession.Instance.endGame.winners);
     }
 
     [Fact]
