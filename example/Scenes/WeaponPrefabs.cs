@@ -367,8 +367,10 @@ public static class WeaponPrefabs
     static void Internal(string name, WeaponPassive.Type type, float absolute, float relative)
     {
         GameObject go = EngineHost.CreatePrefab(name);
-        go.AddComponent<WeaponBase>().components = new WeaponComponent[0];
+        go.AddComponent<WeaponBase>();
         Passive(go, type, absolute, relative);
+        go.AddComponent<WeaponPassives>().passives = new List<WeaponPassive>(go.GetComponents<WeaponPassive>());
+        Finish(go);
     }
 
     static void Passive(GameObject go, WeaponPassive.Type type, float absolute, float relative)

@@ -110,6 +110,11 @@ public class GarageTests
         UIHost.PointerEnter(Labelled("STANDARD HEAD"));
         Assert.Equal("", Compare(overall.armorDisplay));
 
+        Click("EquipTab_WeaponInternal");
+        UIHost.PointerEnter(Labelled("STABILIZER"));
+        Assert.StartsWith("+", Compare(overall.stabilityDisplay));
+        Assert.Contains(Object.FindObjectsOfType<PartStatDisplay>(), s => s.statLabel.text == "BONUS TYPE " && s.statValue.text == "STABILITY");
+
         Click("ButtonStatCardNext");
         Assert.Equal(1, overall.cardSetIndex);
         Assert.True(overall.armorDisplay.activeInHierarchy);
