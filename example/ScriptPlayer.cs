@@ -58,7 +58,9 @@ public class ScriptPlayer
                 Rewired.InputHost.SetAxis(int.Parse(w[1]), w[2], float.Parse(w[3], CultureInfo.InvariantCulture));
                 break;
             case "connect":
-                Rewired.InputHost.ConnectJoystick(rest.Length > 0 ? rest : "Gamepad");
+                int padId;
+                if (int.TryParse(rest, out padId)) Rewired.InputHost.Reconnect(padId);
+                else Rewired.InputHost.ConnectJoystick(rest.Length > 0 ? rest : "Gamepad");
                 break;
             case "disconnect":
                 Rewired.Controller pad = Rewired.ReInput.controllers.GetControllers(Rewired.ControllerType.Joystick).FirstOrDefault(c => c.id == int.Parse(w[1]));

@@ -12,6 +12,7 @@ namespace Rewired
         internal static readonly List<Player> players = new List<Player>();
         internal static readonly List<Controller> connected = new List<Controller>();
         internal static readonly List<InputMapper> mappers = new List<InputMapper>();
+        private static readonly Dictionary<Controller, Player> unplugged = new Dictionary<Controller, Player>();
         internal static Player system;
         internal static ControllerType lastActiveType;
         private static int nextJoystickId, stamp;
@@ -30,6 +31,7 @@ namespace Rewired
             players.Clear();
             connected.Clear();
             mappers.Clear();
+            unplugged.Clear();
             ReInput.ClearEvents();
             lastActiveType = ControllerType.Keyboard;
             nextJoystickId = stamp = 0;
@@ -50,13 +52,22 @@ namespace Rewired
             return joystick;
         }
 
+        public static void Reconnect(int joystickId)
+        {
+            Controller joystick = unplugged.Keys.FirstOrDefault(c => c is Joystick && c.id == joystickId);
+            if (joystick != null) Connect(joystick);
+        }
+
         public static void Connect(Controller controller)
         {
             if (connected.Contains(controller)) return;
             connected.Add(controller);
             if (controller is Joystick)
             {
-                players.FirstOrDefault(p => p.id > 0 && p.controllers.joystickCount == 0)?.controllers.Add(controller);
+                Player owner;
+                if (!unplugged.TryGetValue(controller, out owner)) owner = players.FirstOrDefault(p => p.id > 0 && p.controllers.joystickCount == 0);
+                unplugged.Remove(controller);
+                owner?.controllers.Add(controller);
             }
             else
             {
@@ -69,6 +80,7 @@ namespace Rewired
         public static void Disconnect(Controller controller)
         {
             if (!connected.Remove(controller)) return;
+            unplugged[controller] = players.FirstOrDefault(p => p.controllers.list.Contains(controller));
             foreach (Player p in ReInput.players.GetPlayers(true)) p.controllers.Remove(controller);
             ReInput.RaiseStatus(controller, false);
         }

@@ -111,7 +111,7 @@ public class MatchTests
     }
 
     [Fact]
-    public void PausingFreezesTheMatchAndItsMenuResumesSetsThePlayersPadLayoutAndQuits()
+    public void PausingFreezesTheMatchAndItsMenuResumesWaitsForAPadSetsThePlayersPadLayoutAndQuits()
     {
         Match.Start("MapProvingGround", GameMode.Elimination, 0, ComputerLevel.None, ComputerLevel.Normal);
         Match.UntilPlaying();
@@ -127,6 +127,13 @@ public class MatchTests
         TestGame.Play($"press {Match.Keyboard} OpenMenu; click ButtonOptions; click ButtonOptionsControls; wait 5; click OptionControlsNext; click OptionControlModeNext");
         Assert.Equal("GamepadB", GameSession.Instance.GetControlLayout(1));
         TestGame.Play("click ButtonOptionsBack; wait 5");
+
+        TestGame.Play("connect; disconnect 0");
+        GameObject reconnect = TestGame.Find("ReconnectPopup");
+        Assert.True(reconnect.activeInHierarchy);
+        TestGame.Play("connect 0");
+        Assert.False(reconnect.activeSelf);
+        Assert.Equal(0, ReInput.players.GetPlayer(1).controllers.Joysticks.Single().id);
 
         TestGame.Play("click ButtonQuit");
         Assert.Equal("QUIT TO TITLE?", TestGame.Find("QuitConfirmText").GetComponent<Text>().text);
