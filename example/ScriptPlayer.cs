@@ -159,7 +159,10 @@ public class ScriptPlayer
                 }
                 return sb.ToString().TrimEnd();
             default:
-                return Dump(what, StaticInstance(what));
+                object instance = StaticInstance(what);
+                GameObject ui = instance == null ? Object.FindObjectsOfType<Transform>().Select(t => t.root).Distinct().SelectMany(r => r.GetComponentsInChildren<Transform>(true)).Select(t => t.gameObject).FirstOrDefault(g => g.name == what) : null;
+                if (ui != null) return what + ": " + ui.GetComponentInChildren<UnityEngine.UI.Text>(true)?.text + (ui.activeInHierarchy ? " (shown)" : " (hidden)");
+                return Dump(what, instance);
         }
     }
 

@@ -129,10 +129,9 @@ public class MatchTests
         TestGame.Play("click ButtonOptionsBack; wait 5");
 
         TestGame.Play("connect; disconnect 0");
-        GameObject reconnect = TestGame.Find("ReconnectPopup");
-        Assert.True(reconnect.activeInHierarchy);
+        Assert.Equal("ReconnectPopup: RECONNECT YOUR CONTROLLER (shown)", ScriptPlayer.Describe("ReconnectPopup"));
         TestGame.Play("connect 0");
-        Assert.False(reconnect.activeSelf);
+        Assert.Equal("ReconnectPopup: RECONNECT YOUR CONTROLLER (hidden)", ScriptPlayer.Describe("ReconnectPopup"));
         Assert.Equal(0, ReInput.players.GetPlayer(1).controllers.Joysticks.Single().id);
 
         TestGame.Play("click ButtonQuit");
