@@ -54,6 +54,22 @@ public class BootTests
     }
 
     [Fact]
+    public void TheLoadingScreenShowsTheLayoutMostPlayersUse()
+    {
+        TestGame.Start("SceneTitle");
+        GameSession.New();
+        GameSession.Instance.SetControlLayout(1, "GamepadB");
+        GameSession.Instance.SetControlLayout(2, "GamepadB");
+        GameSession.Instance.SetControlLayout(3, "GamepadA");
+        Preloader.Instance.LoadScene("SceneTitle", true);
+        TestGame.Play("wait 10");
+
+        PreloaderControlDisplay controls = Object.FindObjectOfType<PreloaderControlDisplay>();
+        Assert.Equal(new[] { false, true, false }, controls.controlDisplay.Select(d => d.activeSelf));
+        Assert.Equal(new[] { true, true, false, false }, controls.controlUsers.Select(u => u.activeSelf));
+    }
+
+    [Fact]
     public void AMenuOpenedWithoutAProfileReturnsToTheBoot()
     {
         TestGame.Start("SceneTitle");
