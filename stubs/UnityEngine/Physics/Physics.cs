@@ -145,9 +145,10 @@ namespace UnityEngine
                 return false;
             }
             float best = maxDistance;
+            int ignoreRaycast = LayerMask.NameToLayer("Ignore Raycast");
             foreach (Collider c in LiveColliders())
             {
-                if (c.gameObject.layer == LayerMask.NameToLayer("Ignore Raycast"))
+                if (c.gameObject.layer == ignoreRaycast)
                 {
                     continue;
                 }
