@@ -26,6 +26,7 @@ public class Missile : MonoBehaviour
     private float lifeTimer;
     private float trackStepTimer;
     private float proximityTimer;
+    private float waveOffset;
 
     private Collider playerCollider;
     private WeaponProjectileBurstMissile missileProjectile;
@@ -49,6 +50,7 @@ public class Missile : MonoBehaviour
     public void Initialize(WeaponProjectileBurstMissile projectile, WeaponLogic logic)
     {
         rigidbody = GetComponent<Rigidbody>();
+        waveOffset = Random.value * Mathf.PI / 2;
 
         if(lifeTimerVariance != Vector2.zero)
             lifeTimer += Random.Range(lifeTimerVariance.x, lifeTimerVariance.y);
@@ -217,9 +219,8 @@ public class Missile : MonoBehaviour
 
             if(missileProjectile.missileIsWaveX || missileProjectile.missileIsWaveY)
             {
-                float randomOffset = Random.value * Mathf.PI / 2;
-                float velocityOne = Mathf.Sin((randomOffset + Time.time) * missileProjectile.missileWaveFrequency) * missileProjectile.missileWaveLength;
-                float velocityTwo = Mathf.Cos((randomOffset + Time.time) * missileProjectile.missileWaveFrequency) * missileProjectile.missileWaveLength;
+                float velocityOne = Mathf.Sin((waveOffset + Time.time) * missileProjectile.missileWaveFrequency) * missileProjectile.missileWaveLength;
+                float velocityTwo = Mathf.Cos((waveOffset + Time.time) * missileProjectile.missileWaveFrequency) * missileProjectile.missileWaveLength;
 
                 if (missileProjectile.missileIsWaveX)
                     rigidbody.velocity += transform.right * velocityOne;
