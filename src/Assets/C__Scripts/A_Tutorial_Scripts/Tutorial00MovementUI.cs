@@ -378,7 +378,7 @@ public class Tutorial00MovementUI : MonoBehaviour
         {
             InitAsGamepad();
         }
-        else if(controlType == ControllerType.Keyboard)
+        else if(controlType == ControllerType.Keyboard || controlType == ControllerType.Mouse)
         {
             InitAsMKB();
         }
