@@ -37,7 +37,8 @@ public class ControlSettingsGamepad : MonoBehaviour
 			var gamepadSetting = GameSession.Instance.GetControlLayout(this.optionsPopup.playerNumber);
 			var index = Settings.GetGamepadControlIndex(gamepadSetting);
 			optionControlMode.SetIndex(index);
-			OnChangeValue(this.indexControlMode, index);
+			HideAll();
+			controlPreviews[index].SetActive(true);
 		}
 		else
 		{
