@@ -355,7 +355,7 @@ namespace Game {
 
                 UIGamePlayerStats uGamePlayerStats = player.gameObject.GetComponentInChildren <UIGamePlayerStats>();
                 if (uGamePlayerStats != null) {
-                    uGamePlayerStats.losePanel.SetActive(false);
+                    uGamePlayerStats.losePanel.SetActive(val);
                 }
             }
         }
