@@ -440,7 +440,7 @@ public class Tutorial01CombatUI : MonoBehaviour
         }
         else
         {
-            controlType = lastActiveController.type;
+            controlType = lastActiveController.type == ControllerType.Mouse ? ControllerType.Keyboard : lastActiveController.type;
         }
     }
 
