@@ -631,7 +631,7 @@ public class GarageStatsDisplay : MonoBehaviour
 
         if (IsHitscan(eqPrefab))
         {
-            return null;
+            return EvalRangedHitscan(eqPrefab);
         }
 
         if (DoesHaveDominus(eqPrefab))
