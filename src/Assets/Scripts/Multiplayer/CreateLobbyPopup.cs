@@ -72,6 +72,7 @@ public class CreateLobbyPopup : MonoBehaviour
 
 	public void DoCreateRoom()
 	{
+		gameName = textGameName.text;
 		multiplayerRoomList.CreateRoom( gameName, gameMode, mapName, maxPlayers );
 	}
 }
