@@ -113,6 +113,8 @@ public class WeaponTests
     public void GunsHitTheTargetAndSpendAmmo()
     {
         Duel.Start(new[] { "Weapon_Rifle", "Weapon_Shotgun", null, null }, Unarmed);
+        TestGame.Play($"press {P1} UseWeaponShoulder; press {P1} UseWeaponBack");
+        Assert.DoesNotContain(TestGame.Log, l => l.StartsWith("Exception"));
         float hp = Match.Health(2);
         TestGame.Play($"press {P1} UseWeaponLeft; wait 1s");
         Assert.True(Match.Health(2) < hp);

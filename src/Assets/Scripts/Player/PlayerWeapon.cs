@@ -727,7 +727,8 @@ public class PlayerWeapon : MonoBehaviour
 
 	private void OnPressWeaponShoulder()
 	{
-		weaponShoulder.GetComponent<WeaponLogic>().isTriggerActive = true;
+		if (weaponShoulder != null)
+			weaponShoulder.GetComponent<WeaponLogic>().isTriggerActive = true;
 		OnPressWeapon(weaponShoulder, ActiveWeapon.Shoulder);
 	}
 
@@ -741,7 +742,8 @@ public class PlayerWeapon : MonoBehaviour
 
 	private void OnPressWeaponBack()
 	{
-		weaponBack.GetComponent<WeaponLogic>().isTriggerActive = true;
+		if (weaponBack != null)
+			weaponBack.GetComponent<WeaponLogic>().isTriggerActive = true;
 		OnPressWeapon(weaponBack, ActiveWeapon.Back);
 	}
 
@@ -759,13 +761,15 @@ public class PlayerWeapon : MonoBehaviour
 
 	private void OnReleaseWeaponShoulder()
 	{
-		weaponShoulder.GetComponent<WeaponLogic>().isTriggerActive = false;
+		if (weaponShoulder != null)
+			weaponShoulder.GetComponent<WeaponLogic>().isTriggerActive = false;
 		OnReleaseWeapon(weaponShoulder, ActiveWeapon.Shoulder);
 	}
 
 	private void OnReleaseWeaponBack()
 	{
-		weaponBack.GetComponent<WeaponLogic>().isTriggerActive = false;
+		if (weaponBack != null)
+			weaponBack.GetComponent<WeaponLogic>().isTriggerActive = false;
 		OnReleaseWeapon(weaponBack, ActiveWeapon.Back);
 	}
 
