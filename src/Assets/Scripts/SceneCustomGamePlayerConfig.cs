@@ -201,11 +201,11 @@ public class SceneCustomGamePlayerConfig : MonoBehaviour
         if (!slotActive.isOccupied)
         {
             bool submitOnKeyboard = Input.GetKeyDown(KeyCode.Return);
-            if (controlsUsed.Contains(masterInput.rewiredPlayer.id) && !submitOnKeyboard)
+            if ((controlsUsed.Contains(masterInput.rewiredPlayer.id) && !submitOnKeyboard) || (keyboardUsed && submitOnKeyboard))
             {
                 AddComputer(slotActive);
             }
-            else if (!controlsUsed.Contains(masterInput.rewiredPlayer.id) && submitOnKeyboard)
+            else if (submitOnKeyboard)
             {
                 // register a system player as input source of the player. ignores device type
                 AddPlayer(GetFreePlayer(), slotActive, Rewired.ReInput.players.GetSystemPlayer(), "Keyboard");
@@ -261,6 +261,7 @@ public class SceneCustomGamePlayerConfig : MonoBehaviour
 
     public void RemovePlayer(CustomGamePlayerData playerData)
     {
+        shouldWaitForPlayers = true;
         if (playerData.isHuman)
         {
             if (controlsUsed.Contains(playerData.rewiredPlayer.id))
@@ -442,7 +443,7 @@ public class SceneCustomGamePlayerConfig : MonoBehaviour
         CustomGamePlayerSlot freeSlot = null;
         foreach (CustomGamePlayerSlot slot in playerSlots)
         {
-            if (slot.playerData == null)
+            if (slot.playerData == null && slot.gameObject.activeSelf)
             {
                 freeSlot = slot;
                 break;
