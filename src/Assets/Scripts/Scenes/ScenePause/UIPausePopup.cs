@@ -49,6 +49,12 @@ public class UIPausePopup : MonoBehaviour
 		playerInput.Initialize();
 	}
 	
+	private void OnDestroy()
+	{
+		ReInput.ControllerConnectedEvent -= OnControllerReconnected;
+		ReInput.ControllerDisconnectedEvent -= OnControllerDisconnected;
+	}
+	
 	public void SetPlayerNumber(int playerNumber)
 	{
 		this.playerNumber = playerNumber;
@@ -101,6 +107,8 @@ public class UIPausePopup : MonoBehaviour
 				}
 			}
 			
+			ReInput.ControllerConnectedEvent -= OnControllerReconnected;
+			ReInput.ControllerDisconnectedEvent -= OnControllerDisconnected;
 			ReInput.ControllerConnectedEvent += OnControllerReconnected;
 			ReInput.ControllerDisconnectedEvent += OnControllerDisconnected;
 			
