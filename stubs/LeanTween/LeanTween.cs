@@ -148,6 +148,11 @@ public static class LeanTween
         return Add(null, delayTime, Vector4.zero, null, null).setOnComplete(callback);
     }
 
+    public static LTDescr delayedCall(GameObject gameObject, float delayTime, Action callback)
+    {
+        return Add(gameObject, delayTime, Vector4.zero, null, null).setOnComplete(callback);
+    }
+
     public static LTDescr alpha(RectTransform rectTrans, float to, float time)
     {
         Graphic g = rectTrans.GetComponent<Graphic>();

@@ -52,7 +52,7 @@ public class CanvasGroupFX : MonoBehaviour
 		{
 			LeanTween.color (images [i], endCol, timeInterval);
 		}
-		LeanTween.delayedCall (timeInterval, LerpColors_Start);
+		LeanTween.delayedCall (gameObject, timeInterval, LerpColors_Start);
 	}
 
 	void LerpColors_Start ()
@@ -61,7 +61,7 @@ public class CanvasGroupFX : MonoBehaviour
 		{
 			LeanTween.color (images [i], startCol, timeInterval);
 		}
-		LeanTween.delayedCall (timeInterval, LerpColors_End);
+		LeanTween.delayedCall (gameObject, timeInterval, LerpColors_End);
 	}
 
 	public void FadeCGIn_Once ()
