@@ -28,7 +28,7 @@ public static class ArrayExtension
 
 	public static int ClampedIndex <T> (this T[] a,int value)
 	{
-		return Mathf.Clamp (value, 0, a.Length);
+		return Mathf.Clamp (value, 0, a.Length - 1);
 	}
 
 	public static bool IsFirstIndex <T> (this T[] a, int value)
