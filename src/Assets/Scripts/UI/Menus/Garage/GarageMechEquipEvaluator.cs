@@ -104,7 +104,7 @@ public class GarageMechEquipEvaluator : MonoBehaviour {
         if (targetProfile == null) return;
 
         EquippableWeapon weapon = equippable as EquippableWeapon;
-        if (targetProfile.weapons.IsEquipped(equippable))
+        if (IsEquippedAt(GarageMechEquipMenu.MenuType.WeaponShoulder, equippable))
         {
             targetProfile.weapons.shoulder = null;
         }
@@ -121,7 +121,7 @@ public class GarageMechEquipEvaluator : MonoBehaviour {
         if (targetProfile == null) return;
 
         EquippableWeapon weapon = equippable as EquippableWeapon;
-        if (targetProfile.weapons.IsEquipped(equippable))
+        if (IsEquippedAt(GarageMechEquipMenu.MenuType.WeaponBack, equippable))
         {
             targetProfile.weapons.back = null;
         }
