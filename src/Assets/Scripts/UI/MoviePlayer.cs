@@ -9,7 +9,7 @@ public class MoviePlayer : MonoBehaviour
 	public bool playOnAwake = true;
 	public Action onMovieEnded;
 
-	private bool ended = false;
+	private bool ended = true;
 	private bool initialized = false;
 
 	private AudioSource audio;
@@ -41,6 +41,7 @@ public class MoviePlayer : MonoBehaviour
 
 		movie.Play();
 		audio.Play();
+		ended = false;
 	}
 
 	public void Stop()
