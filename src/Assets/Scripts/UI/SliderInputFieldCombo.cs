@@ -57,7 +57,7 @@ public class SliderInputFieldCombo : MonoBehaviour, ISelectHandler, IDeselectHan
 
 		if( val.Length > 0 ) 
 		{
-			value = float.Parse( val );
+			float.TryParse( val, out value );
 		}
 
 		// This extra check is necessary to make sure the slider value and input 
