@@ -13,6 +13,7 @@ public class WeaponLogicGun : WeaponLogic {
 	public bool isOnCooldown;
 
 	protected float cooldownTimer;
+	protected Coroutine cooldownRoutine;
 	protected WeaponUIGauge uiGauge;
 
 	[Header("User Interface")]
@@ -50,7 +51,7 @@ public class WeaponLogicGun : WeaponLogic {
 				playerAnimation.PlayAnimation(triggerAnim);	//	Hack
 			}
 			isIdle = false;
-			StartCoroutine(Cooldown());
+			cooldownRoutine = StartCoroutine(Cooldown());
 		} else {
 			TriggerUiError();
 		}
@@ -79,7 +80,8 @@ public class WeaponLogicGun : WeaponLogic {
 	}
 
 	public virtual void StopCooldown() {
-		StopCoroutine("Cooldown");
+		if (cooldownRoutine != null) StopCoroutine(cooldownRoutine);
+		cooldownRoutine = null;
 		isOnCooldown = false;
 		UpdateCooldown(1);
 	}

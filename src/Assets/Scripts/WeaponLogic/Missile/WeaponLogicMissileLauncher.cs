@@ -27,7 +27,7 @@ public class WeaponLogicMissileLauncher : WeaponLogicGun {
 				Get<WeaponProjectile>().FireStop();
 			}
 			isIdle = false;
-			StartCoroutine(Cooldown());
+			cooldownRoutine = StartCoroutine(Cooldown());
 		} else {
 			TriggerUiError();
 		}
