@@ -171,6 +171,11 @@ public class WeaponTests
             hp = Match.Health(2);
             TestGame.Play("wait 2s");
             Assert.Equal(hp, Match.Health(2));
+            if (held > 2)
+            {
+                TestGame.Play($"hold {P1} UseWeaponBack; wait 1s; release {P1} UseWeaponBack; wait 1s");
+                Assert.Equal(hp, Match.Health(2));
+            }
         }
 
         Duel.Start(new[] { null, null, null, "Weapon_Railgun" }, Unarmed);

@@ -21,6 +21,7 @@ public class WeaponLogicMegaLaser : WeaponLogicAutoMissile {
 	#region Initialization
 	public override void Initialize(WeaponBase baseWeapon) {
 		base.Initialize(baseWeapon);
+		realHeatPerTick = heatPerTick;
 		WeaponUI weaponUI = Get<WeaponUI>();
 		if (weaponUI != null) {
 			uiGauge = weaponUI.GetElement<WeaponUIGauge>();
@@ -32,6 +33,7 @@ public class WeaponLogicMegaLaser : WeaponLogicAutoMissile {
 	#region Combat
 	public override bool CanTrigger() {
 		if (!base.CanTrigger()) return false;
+		if (overheat) return false;
 
 		return true;
 	}
@@ -40,7 +42,7 @@ public class WeaponLogicMegaLaser : WeaponLogicAutoMissile {
 		if (isFiring) {
 			heat += heatPerTick * Time.deltaTime;
 		} else {
-			heat -= heatPerTick * Time.deltaTime;
+			heat -= realHeatPerTick * Time.deltaTime;
 		}
 		heat = Mathf.Clamp(heat, 0, overheatThreshold);
 		if (!overheat && heat >= overheatThreshold) {
@@ -95,6 +97,7 @@ public class WeaponLogicMegaLaser : WeaponLogicAutoMissile {
 		}
 
 		Tick();
+		if (uiGauge != null) UpdateUI();
 	}
 
 	#region User Interface
