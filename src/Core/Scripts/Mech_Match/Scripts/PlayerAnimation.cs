@@ -172,7 +172,7 @@ public class PlayerAnimation : MonoBehaviour
 		}
 
 		if (isGrounded){
-			weightY = Mathf.Lerp(weightZ, 0.5f, Time.deltaTime * 10);
+			weightY = Mathf.Lerp(weightY, 0.5f, Time.deltaTime * 10);
 		}else if(moveDir.y > 0){
 			weightY = Mathf.Lerp(weightY, 1f, Time.deltaTime);
 		}else{
