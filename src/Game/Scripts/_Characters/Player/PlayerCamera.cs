@@ -167,7 +167,7 @@ public class PlayerCamera : MonoBehaviour
         var list = GetVisibleTargets();
 
         // cache lock target
-        var lockTarget = (Vector2)playerMovement.GetLockTarget().position;
+        var lockTarget = playerMovement.GetLockTarget().position;
         lockTarget = playerGameCamera.mainCamera.WorldToScreenPoint(lockTarget);
 
         // find the first one on the left
@@ -195,7 +195,7 @@ public class PlayerCamera : MonoBehaviour
         var list = GetVisibleTargets();
 
         // cache lock target
-        var lockTarget = (Vector2)playerMovement.GetLockTarget().position;
+        var lockTarget = playerMovement.GetLockTarget().position;
         lockTarget = playerGameCamera.mainCamera.WorldToScreenPoint(lockTarget);
 
         // find the first one on the right
