@@ -90,11 +90,13 @@ public class PlayerInput : MonoBehaviour
         rewiredPlayer.AddInputEventDelegate(OnHoldWeaponLeft, UpdateLoopType.Update, InputActionEventType.ButtonPressed, "UseWeaponLeft");
         rewiredPlayer.AddInputEventDelegate(OnReleaseWeaponLeft, UpdateLoopType.Update, InputActionEventType.ButtonJustReleased, "UseWeaponLeft");
         rewiredPlayer.AddInputEventDelegate(OnPressWeaponLeftSpecial, UpdateLoopType.Update, InputActionEventType.ButtonJustPressed, "UseWeaponLeftSpecial");
+        rewiredPlayer.AddInputEventDelegate(OnReleaseWeaponLeftSpecial, UpdateLoopType.Update, InputActionEventType.ButtonJustReleased, "UseWeaponLeftSpecial");
 
         rewiredPlayer.AddInputEventDelegate(OnPressWeaponRight, UpdateLoopType.Update, InputActionEventType.ButtonJustPressed, "UseWeaponRight");
         rewiredPlayer.AddInputEventDelegate(OnHoldWeaponRight, UpdateLoopType.Update, InputActionEventType.ButtonPressed, "UseWeaponRight");
         rewiredPlayer.AddInputEventDelegate(OnReleaseWeaponRight, UpdateLoopType.Update, InputActionEventType.ButtonJustReleased, "UseWeaponRight");
         rewiredPlayer.AddInputEventDelegate(OnPressWeaponRightSpecial, UpdateLoopType.Update, InputActionEventType.ButtonJustPressed, "UseWeaponRightSpecial");
+        rewiredPlayer.AddInputEventDelegate(OnReleaseWeaponRightSpecial, UpdateLoopType.Update, InputActionEventType.ButtonJustReleased, "UseWeaponRightSpecial");
 
         rewiredPlayer.AddInputEventDelegate(OnPressWeaponShoulder, UpdateLoopType.Update, InputActionEventType.ButtonJustPressed, "UseWeaponShoulder");
         rewiredPlayer.AddInputEventDelegate(OnReleaseWeaponShoulder, UpdateLoopType.Update, InputActionEventType.ButtonJustReleased, "UseWeaponShoulder");
