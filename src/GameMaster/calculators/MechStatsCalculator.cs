@@ -228,7 +228,7 @@ public static class MechStatsCalculator
     private static void CalculateStability(MechProfile mechProfile, ref CalculatedStats calculatedStats)
     {
         calculatedStats.stability = (calculatedStats.armorBase + calculatedStats.strengthBase) * STAB_THRESHOLD_FACTOR * SPEED_MIN_FACTOR;
-        calculatedStats.stabilityThreshold = calculatedStats.stabilityThreshold * STAB_THRESHOLD_FACTOR;
+        calculatedStats.stabilityThreshold = calculatedStats.stability * STAB_THRESHOLD_FACTOR;
     }
 
     private static void CalculateBonusStability(MechProfile mechProfile, ref CalculatedStats calculatedStats)
