@@ -120,6 +120,9 @@ namespace Game
 			gamePlayers.ClearAllHordePlayers ();
 			yield return new WaitForSeconds (waitTime);
 			hordeIndex++;
+			if (hordeIndex >= hordeLevels.Length) {
+				hordeIndex = hordeLevels.Length - 1;
+			}
 
 			hordePlayersDied = 0;
 			hordePlayersToDie = hordeLevels[hordeIndex].totalSpawns + hordeLevels [hordeIndex].guaranteedSpawn.Length;

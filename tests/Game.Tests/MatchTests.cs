@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Game;
@@ -185,7 +186,20 @@ public class MatchTests
         Match.Until(() => tracker.hordeIndex == 1 && Match.Alive(9003), 8);
         EngineHost.RunSeconds(0.5f);
 
-        Match.Hit(9003, 1, 100000);
+        List<LocalPlayer> Bots() => GameMain.Players.GetAllPlayers().Where(p => p.id > 9000 && Match.Alive(p.id)).ToList();
+        for (int wave = 0; wave < 2; wave++)
+        {
+            Match.Until(() =>
+            {
+                foreach (LocalPlayer bot in Bots()) Match.Hit(1, bot.id, 100000);
+                return tracker.hordePlayersDied > 0 && tracker.hordePlayersDied >= tracker.hordePlayersToDie;
+            }, 30);
+            Match.Until(() => tracker.hordePlayersDied == 0 && Bots().Any(), 8);
+        }
+        Assert.Equal(2, tracker.hordeIndex);
+        EngineHost.RunSeconds(0.5f);
+
+        Match.Hit(Bots()[0].id, 1, 100000);
         TestGame.Until("ScenePostGame", 10);
         Assert.True(GameSession.Instance.hordeScore > 0);
         Assert.Equal(new[] { 1 }, GameSession.Instance.endGame.winners);
