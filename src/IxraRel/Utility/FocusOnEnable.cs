@@ -54,7 +54,7 @@ public class FocusOnEnable : MonoBehaviour {
 			eventSystem = EventSystem.current;
 		}
 		if (targetOnLoseFocus != null) {
-			if (this.gameObject.activeSelf) {
+			if (this.gameObject.activeInHierarchy) {
 				StartCoroutine(OnSelectButton(targetOnLoseFocus));
 			} else {
 				Utility.SelectButton(targetOnLoseFocus, eventSystem);
