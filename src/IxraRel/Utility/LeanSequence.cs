@@ -56,7 +56,7 @@ public class LeanSequence {
 	public void Run() {
 		float sequenceDelay = 0f;
 
-		for (int i = 0; i <= _actionList.Count - 2; i++) {
+		for (int i = 0; i <= _actionList.Count - 1; i++) {
 			LTDescr currentTween;
 			System.Action currentAction;
 			LTDescr[] currentSpawn;
@@ -77,9 +77,10 @@ public class LeanSequence {
 			if(currentSpawn != null)
 				currentTween = currentSpawn [0];
 
-			LTDescr nextTween = _actionList [i + 1] as LTDescr;
-			System.Action nextAction = _actionList [i + 1] as System.Action;
-			LTDescr[] nextSpawn = _actionList [i + 1] as LTDescr[];
+			object nextItem = i + 1 < _actionList.Count ? _actionList [i + 1] : null;
+			LTDescr nextTween = nextItem as LTDescr;
+			System.Action nextAction = nextItem as System.Action;
+			LTDescr[] nextSpawn = nextItem as LTDescr[];
 			
 			if (currentTween != null) {
 				sequenceDelay += currentTween.time;
