@@ -39,7 +39,7 @@ public static class ListExtension
 
     public static int ClampedIndex<T>(this List<T> a, int value)
     {
-        return Mathf.Clamp(value, 0, a.Count);
+        return Mathf.Clamp(value, 0, a.Count - 1);
     }
 
     public static bool IsFirstIndex<T>(this List<T> a, int value)
