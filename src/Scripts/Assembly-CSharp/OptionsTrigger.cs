@@ -28,12 +28,14 @@ public class OptionsTrigger : MonoBehaviour, ISelectHandler, IDeselectHandler, I
 
     int selectedIndex = 0;
     bool canChangeValue = true;
+    int subscriptionCount = 0;
 
     void Subscribe ()
     {
         if (playerInputUI == null)
             return;
 
+        subscriptionCount++;
         if (previous != null)
             playerInputUI.onMoveLeft += previous.onClick.Invoke;
         if (next != null)
@@ -45,6 +47,8 @@ public class OptionsTrigger : MonoBehaviour, ISelectHandler, IDeselectHandler, I
         if (playerInputUI == null)
             return;
 
+        if (subscriptionCount > 0)
+            subscriptionCount--;
         if (previous != null)
             playerInputUI.onMoveLeft -= previous.onClick.Invoke;
         if (next != null)
@@ -131,6 +135,8 @@ public class OptionsTrigger : MonoBehaviour, ISelectHandler, IDeselectHandler, I
     void OnDisable()
     {
         Unsubscribe();
+        while (playerInputUI != null && subscriptionCount > 0)
+            Unsubscribe();
     }
 
     void DelayEnableInput()
