@@ -13,7 +13,14 @@ public class OptionsTriggerButton : MonoBehaviour, ISelectHandler, IDeselectHand
 
     void Subscribe ()
     {
+        playerInputUI.onSubmit -= Submit;
         playerInputUI.onSubmit += Submit;
+    }
+
+    void OnDisable()
+    {
+        if (playerInputUI != null)
+            Unsubscribe();
     }
 
     void Unsubscribe()
