@@ -203,6 +203,10 @@ public class WeaponColor : WeaponComponent
     {
         for (int i = 0; i < renderers.Count; i++)
         {
+            if (renderers[i] == null)
+            {
+                continue;
+            }
             for (int j = 0; j < renderers[i].materials.Length; j++)
             {
                 Material mat = renderers[i].materials[j];
@@ -226,6 +230,10 @@ public class WeaponColor : WeaponComponent
             currentPower = Mathf.Lerp(startPower, endPower, (elapsedTime / time));
             for (int i = 0; i < renderers.Count; i++)
             {
+                if (renderers[i] == null)
+                {
+                    continue;
+                }
                 for (int j = 0; j < renderers[i].materials.Length; j++)
                 {
                     Material mat = renderers[i].materials[j];
@@ -239,6 +247,10 @@ public class WeaponColor : WeaponComponent
         currentPower = endPower;
         for (int i = 0; i < renderers.Count; i++)
         {
+            if (renderers[i] == null)
+            {
+                continue;
+            }
             for (int j = 0; j < renderers[i].materials.Length; j++)
             {
                 Material mat = renderers[i].materials[j];
