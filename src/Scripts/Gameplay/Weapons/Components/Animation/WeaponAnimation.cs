@@ -43,8 +43,12 @@ public class WeaponAnimation : WeaponComponent {
         }
     }
     public void StopAnimations() {
-        animation.Stop();
-        animator.Stop();
+        if (animation != null) {
+            animation.Stop();
+        }
+        if (animator != null) {
+            animator.Stop();
+        }
     }
     public virtual void OnAnimationEvent(string eventName) {
         if (onAnimationEvent != null) {
