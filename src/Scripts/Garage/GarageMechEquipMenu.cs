@@ -219,7 +219,9 @@ public class GarageMechEquipMenu : MonoBehaviour
 
             if (x == 0)
             {
-                n.selectOnDown = listItems[x + 1].GetComponent<Selectable>();
+                n.selectOnDown = listItems.Count > 1 ? listItems[x + 1].GetComponent<Selectable>() : selectableBack;
+                if (listItems.Count == 1)
+                    backNavigation.selectOnUp = s;
             }
             else if (x == listItems.Count - 1)
             {
