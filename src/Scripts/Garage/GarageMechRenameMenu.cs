@@ -23,6 +23,7 @@ public class GarageMechRenameMenu : MonoBehaviour
     public AudioClip sfxDeleteChar;
 
     private string tempName;
+    private bool subscribedJoystick;
     public bool isActive;
 
     public void Show()
@@ -91,7 +92,8 @@ public class GarageMechRenameMenu : MonoBehaviour
 
     private void Subscribe()
     {
-        if (Rewired.ReInput.controllers.GetLastActiveControllerType() == Rewired.ControllerType.Joystick)
+        subscribedJoystick = Rewired.ReInput.controllers.GetLastActiveControllerType() == Rewired.ControllerType.Joystick;
+        if (subscribedJoystick)
         {
             playerInput.onSelect += RemoveCharacter;
             playerInput.onCancel += buttonCancel.onClick.Invoke;
@@ -107,7 +109,7 @@ public class GarageMechRenameMenu : MonoBehaviour
 
     private void Unsubscribe()
     {
-        if (Rewired.ReInput.controllers.GetLastActiveControllerType() == Rewired.ControllerType.Joystick)
+        if (subscribedJoystick)
         {
             playerInput.onSelect -= RemoveCharacter;
             playerInput.onCancel -= buttonCancel.onClick.Invoke;
