@@ -43,7 +43,7 @@ public class GarageMechStatsSimple : MonoBehaviour
             Compare(ref gradeStats, textStrength, cachedStats.strengthBase, stats.strengthBase);
             Compare(ref gradeStats, textArmor, cachedStats.armorTotal, stats.armorTotal);
             Compare(ref gradeStats, textSpeed, cachedStats.speedTotal, stats.speedTotal);
-            Compare(ref gradeWeight, textLoad, cachedStats.weight, stats.weight);
+            Compare(ref gradeWeight, textLoad, cachedStats.weight / cachedStats.strengthBase, stats.weight / stats.strengthBase);
         }
         else
         {
