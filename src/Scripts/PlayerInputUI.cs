@@ -62,6 +62,20 @@ public class PlayerInputUI : MonoBehaviour {
     }
 
     public virtual void Initialize(Rewired.Player player) {
+        if (!isInitialized && rewiredPlayer != null && ReInput.isReady) {
+            rewiredPlayer.RemoveInputEventDelegate(OnMoveUp);
+            rewiredPlayer.RemoveInputEventDelegate(OnMoveDown);
+            rewiredPlayer.RemoveInputEventDelegate(OnMoveLeft);
+            rewiredPlayer.RemoveInputEventDelegate(OnMoveRight);
+            rewiredPlayer.RemoveInputEventDelegate(OnSubmit);
+            rewiredPlayer.RemoveInputEventDelegate(OnPageUp);
+            rewiredPlayer.RemoveInputEventDelegate(OnPageDown);
+            rewiredPlayer.RemoveInputEventDelegate(OnStart);
+            rewiredPlayer.RemoveInputEventDelegate(OnMoreInfo);
+            rewiredPlayer.RemoveInputEventDelegate(OnSelect);
+            rewiredPlayer.RemoveInputEventDelegate(OnCancel);
+            rewiredPlayer.RemoveInputEventDelegate(OnCheckCamera);
+        }
         rewiredPlayer = player;
         controlNumber = player.id;
 
@@ -117,6 +131,7 @@ public class PlayerInputUI : MonoBehaviour {
 
     public void ChangePlayer(int playerNumber) {
         OnDestroy();
+        isInitialized = false;
         Initialize(ReInput.players.GetPlayer(playerNumber));
     }
 
