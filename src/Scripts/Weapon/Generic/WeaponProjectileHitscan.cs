@@ -61,13 +61,14 @@ public class WeaponProjectileHitscan : WeaponProjectile
         if (Get<WeaponAmmunition>() != null)
             Get<WeaponAmmunition>().ConsumeAmmo();
 
-        for (int i = 0; i < projectileOrigin.Count; i++)
+        if (projectileOrigin.Count > 0)
         {
             if (durationBased)
             {
                 for (float ii = 0; ii <= duration; ii += Time.deltaTime)
                 {
-                    projectileParticle[i].Play();
+                    for (int i = 0; i < projectileOrigin.Count; i++)
+                        projectileParticle[i].Play();
                     FireProjectile();
 
                     yield return ii;
@@ -77,7 +78,8 @@ public class WeaponProjectileHitscan : WeaponProjectile
             {
                 for (int ii = 0; ii < projectilePerShot; ii++)
                 {
-                    projectileParticle[i].Play();
+                    for (int i = 0; i < projectileOrigin.Count; i++)
+                        projectileParticle[i].Play();
                     FireProjectile();
 
                     yield return new WaitForSeconds(shotInterval);
@@ -109,7 +111,7 @@ public class WeaponProjectileHitscan : WeaponProjectile
 
 			if (playerHealth != null && playerHealth.CanTakeDamage) 
 			{
-                float multiplier = 1.0f - (distanceForCurrentHit / (distanceMax - damageFalloffStartDistance));
+                float multiplier = 1.0f - ((distanceForCurrentHit - damageFalloffStartDistance) / (distanceMax - damageFalloffStartDistance));
 
 				if (distanceForCurrentHit < damageFalloffStartDistance)
 					multiplier = 1.0f;
