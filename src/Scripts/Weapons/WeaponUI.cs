@@ -22,7 +22,7 @@ public class WeaponUI : WeaponComponent
             targetUI.transform.SetAsFirstSibling ();
         }
 
-        WeaponUIElement[] elements = targetUI.GetComponentsInChildren<WeaponUIElement> ();
+        WeaponUIElement[] elements = targetUI != null ? targetUI.GetComponentsInChildren<WeaponUIElement> () : new WeaponUIElement[0];
         foreach (WeaponUIElement element in elements) {
             element.Initialize (this);
         }
@@ -30,7 +30,7 @@ public class WeaponUI : WeaponComponent
 
     public T GetElement<T> ()
     {
-        return targetUI.GetComponentInChildren<T> ();
+        return targetUI != null ? targetUI.GetComponentInChildren<T> () : default(T);
     }
 
     public void Trigger ()
