@@ -231,6 +231,7 @@ public class PlayerLoadout : MonoBehaviour
         CalculateStats();
 
         var health = gameObject.GetComponent<PlayerHealth>();
+        health.maxValue = baseHealth;
         if (hordeData.hpOverride != 0)
         {
             health.maxValue = hordeData.hpOverride;
