@@ -9,10 +9,10 @@ public class MechProfileBody
     // Copy Constructor
     public MechProfileBody(MechProfileBody copyFrom)
     {
-        this.headColor = copyFrom.headColor;
-        this.torsoColor = copyFrom.torsoColor;
-        this.armsColor = copyFrom.armsColor;
-        this.legsColor = copyFrom.legsColor;
+        this.headColor = new ColorProfile(copyFrom.headColor);
+        this.torsoColor = new ColorProfile(copyFrom.torsoColor);
+        this.armsColor = new ColorProfile(copyFrom.armsColor);
+        this.legsColor = new ColorProfile(copyFrom.legsColor);
         this.head = copyFrom.head;
         this.arms = copyFrom.arms;
         this.legs = copyFrom.legs;
