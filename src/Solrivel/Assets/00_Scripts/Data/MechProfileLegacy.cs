@@ -180,7 +180,10 @@ public static class MechProfileLegacy
     {
         #region Body
         string key = bodyKey + index.ToString();
-        PlayerPrefs.SetInt(key, body.id);
+        if (body != null)
+            PlayerPrefs.SetInt(key, body.id);
+        else
+            PlayerPrefs.DeleteKey(key);
 
         key = colorKey + index.ToString();
         PlayerPrefs.SetString(key, color.ToString());
