@@ -486,8 +486,11 @@ public class PlayerMovement : MonoBehaviour
             moveDir.z = playerInput.MovementZ;
             moveDir.y = 0;
         }
-        playerAnim.UpdateAnimationPoses(moveDir);
-        playerPhysics.UpdateVelocity(moveDir);
+        if (!isParried)
+        {
+            playerAnim.UpdateAnimationPoses(moveDir);
+            playerPhysics.UpdateVelocity(moveDir);
+        }
         if (GlobalTutorialHandler.Instance != null)
             GlobalTutorialHandler.Instance.OnPlayerMovement(moveDir, isBoosting);
     }
