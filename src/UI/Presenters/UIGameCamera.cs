@@ -127,6 +127,9 @@ public class UIGameCamera : MonoBehaviour {
 	private Quaternion currentRot;
 	private Quaternion currentBaseRot;
 	private Vector3 offsetCurrent;
+	private float? baseFieldOfView;
+	private Coroutine unlockRoutine;
+	private Coroutine findRoutine;
 
 	private Transform followTarget;
 	private Transform lockTarget;
@@ -272,6 +275,10 @@ public class UIGameCamera : MonoBehaviour {
 
 		altOffsetNear = Settings.AlternateCameraOffset;
 
+		if (baseFieldOfView == null) {
+			baseFieldOfView = cam.fieldOfView;
+		}
+
 		if (GameSession.Instance.humanPlayers == 2) { // Only two players
 			if (GameSession.Instance.splitScreenType == SplitScreenType.Vertical) {
 				// Horizontal split-screen
@@ -314,7 +321,7 @@ public class UIGameCamera : MonoBehaviour {
 				x = 0.25f;
 			}
 
-			cam.fieldOfView += 15.0f; // Zoom out a bit
+			cam.fieldOfView = baseFieldOfView.Value + 15.0f; // Zoom out a bit
 
 			playerCanvas.ApplyCanvasViewportScaling (0.65f);
 		} else if (GameSession.Instance.humanPlayers == 4) { // Four players
@@ -334,7 +341,7 @@ public class UIGameCamera : MonoBehaviour {
 				x = 0.5f;
 			}
 
-			cam.fieldOfView += 30.0f; // Zoom out a bit
+			cam.fieldOfView = baseFieldOfView.Value + 30.0f; // Zoom out a bit
 
 			playerCanvas.ApplyCanvasViewportScaling (0.65f);
 		}
@@ -354,8 +361,8 @@ public class UIGameCamera : MonoBehaviour {
 		if (!isActiveAndEnabled) return;
 
 		if (unlocking) {
-			StopCoroutine (UnlockCoroutine ());
-			StopCoroutine (FindLockOnTarget ());
+			if (unlockRoutine != null) StopCoroutine (unlockRoutine);
+			if (findRoutine != null) StopCoroutine (findRoutine);
 			unlocking = false;
 		}
 
@@ -641,16 +648,16 @@ public class UIGameCamera : MonoBehaviour {
 
 	private void StartUnlockTimer() {
 		unlocking = true;
-		StartCoroutine (UnlockCoroutine ());
+		unlockRoutine = StartCoroutine (UnlockCoroutine ());
 	}
 
 	private IEnumerator UnlockCoroutine() {
 		yield return new WaitForSeconds (deadTargetUnlockDelay);
 
-		if (!lockTargetHealth.Alive) {
-			StartCoroutine (FindLockOnTarget ());
+		if (lockTargetHealth != null && !lockTargetHealth.Alive) {
+			findRoutine = StartCoroutine (FindLockOnTarget ());
+		} else {
+			unlocking = false;
 		}
-
-		unlocking = false;
 	}
 }
