@@ -35,10 +35,11 @@ public class UIGameHitPanel : MonoBehaviour {
 		if (!rootCanvas.isActiveAndEnabled)
 			return;
 		
-		float angle = Vector3.Angle (targetGameObject.transform.position, direction);
+		Vector3 localDirection = targetGameObject.transform.InverseTransformDirection (direction);
+		float angle = Mathf.Repeat (Mathf.Atan2 (localDirection.z, localDirection.x) * Mathf.Rad2Deg, 360.000f);
 
-		// If we get a value between 315 and 180, and from 0 to 45, display right.
-		if ((angle >= 315.000f && angle <= 180.000f) || (angle >= 0.000f && angle <= 45.000f)) { // Right
+		// If we get a value between 315 and 360, and from 0 to 45, display right.
+		if ((angle >= 315.000f && angle <= 360.000f) || (angle >= 0.000f && angle <= 45.000f)) { // Right
 			StartCoroutine (FadePanel (panelRight, 1.0f));
 		} else if (angle >= 45.000f && angle <= 135.000f) { // Top
 			StartCoroutine (FadePanel (panelUp, 1.0f));
