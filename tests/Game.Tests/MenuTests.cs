@@ -94,16 +94,16 @@ public class MenuTests
     {
         TestGame.Start("SceneTitle");
         TestGame.Play("wait 1s; click ButtonOptions; click ButtonOptionsGraphics; wait 5; click OptionResolutionNext; click OptionShadowsNext; click ButtonApply; wait 5");
-        Assert.Equal(1600, Screen.width);
-        Assert.Equal(ShadowQuality.HardOnly, QualitySettings.shadows);
+        Assert.Equal(1280, Screen.width);
+        Assert.Equal(ShadowQuality.Disable, QualitySettings.shadows);
         Assert.Equal(GraphicsSettings.CustomPresetIndex, PlayerPrefs.GetInt("Settings.indexPreset"));
         Assert.Equal("Custom", Label("OptionPresetValue"));
 
         TestGame.Play("click OptionAntiAliasingNext; wait 10; click ButtonApply; wait 5");
         Assert.True(TestGame.Find("PanelNeedsRestart").activeSelf);
-        Assert.Equal(1, PlayerPrefs.GetInt("Settings.indexAntiAliasing"));
+        Assert.Equal(3, PlayerPrefs.GetInt("Settings.indexAntiAliasing"));
         TestGame.Play("click ButtonApplyWithoutRestart; wait 30");
-        Assert.Equal(2, QualitySettings.antiAliasing);
+        Assert.Equal(8, QualitySettings.antiAliasing);
     }
 
     [Fact]

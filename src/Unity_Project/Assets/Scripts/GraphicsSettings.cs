@@ -75,6 +75,10 @@ public class GraphicsSettings : MonoBehaviour {
 
         tempSettings = ScriptableObject.CreateInstance<GraphicsSettingsIndex>();
         tempSettings.LoadFromPrefs();
+        if (tempSettings.indexResolution == -1) {
+            UseDefaultSettings();
+            UseNativeResolution();
+        }
         UpdateUI();
     }
 
