@@ -16,6 +16,9 @@ public class ResolutionController : MonoBehaviour
     public Resolution[] SortedResolutions { get; private set; }
     public bool IsChangingDisplay { get; private set; }
 
+    private int pendingWidth;
+    private int pendingHeight;
+
     void Awake()
     {
         if (Instance != null && Instance != this)
@@ -53,6 +56,8 @@ public class ResolutionController : MonoBehaviour
         }
 
         Resolution resolution = SortedResolutions[index];
+        pendingWidth = resolution.width;
+        pendingHeight = resolution.height;
         Screen.SetResolution(resolution.width, resolution.height, Screen.fullScreenMode);
         StartCoroutine(WaitForDisplayChange());
     }
@@ -69,7 +74,9 @@ public class ResolutionController : MonoBehaviour
             fullScreenMode = FullScreenMode.FullScreenWindow;
         }
 
-        Screen.SetResolution(Screen.width, Screen.height, fullScreenMode);
+        int width = pendingWidth > 0 ? pendingWidth : Screen.width;
+        int height = pendingHeight > 0 ? pendingHeight : Screen.height;
+        Screen.SetResolution(width, height, fullScreenMode);
         StartCoroutine(WaitForDisplayChange());
     }
 
@@ -86,6 +93,8 @@ public class ResolutionController : MonoBehaviour
     {
         IsChangingDisplay = true;
         yield return new WaitForEndOfFrame();
+        pendingWidth = 0;
+        pendingHeight = 0;
         IsChangingDisplay = false;
     }
 }
