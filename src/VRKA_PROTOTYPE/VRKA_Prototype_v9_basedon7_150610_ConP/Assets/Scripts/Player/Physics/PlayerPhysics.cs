@@ -29,6 +29,7 @@ public class PlayerPhysics : MonoBehaviour
 
     private PlayerBoost playerBoost;
     private PlayerAnimation playerAnim;
+    private int velocityLockId;
 
     public void Initialize()
     {
@@ -42,11 +43,17 @@ public class PlayerPhysics : MonoBehaviour
     // Method: WaitAndAllowVelocityUpdate
     private IEnumerator WaitAndAllowVelocityUpdate(string clipName)
     {
+        int lockId = ++velocityLockId;
         rigidbody.useGravity = false;
         constantForce.enabled = rigidbody.useGravity;
         canUpdateVelocity = false;
 
         yield return new WaitForSeconds(playerAnim.GetClipLength(clipName));
+
+        if (lockId != velocityLockId)
+        {
+            yield break;
+        }
 
         canUpdateVelocity = true;
         rigidbody.useGravity = true;
@@ -352,6 +359,7 @@ public class PlayerPhysics : MonoBehaviour
     
     public void ForceGravityOff()
     {
+        velocityLockId++;
         rigidbody.useGravity = false;
         constantForce.enabled = rigidbody.useGravity;
         rigidbody.velocity = Vector3.zero;
