@@ -19,10 +19,10 @@ public class MechProfileWeapon
 
     public MechProfileWeapon(MechProfileWeapon copyFrom)
     {
-        leftColor = copyFrom.leftColor;
-        rightColor = copyFrom.rightColor;
-        backColor = copyFrom.backColor;
-        shoulderColor = copyFrom.shoulderColor;
+        leftColor = new ColorProfile(copyFrom.leftColor);
+        rightColor = new ColorProfile(copyFrom.rightColor);
+        backColor = new ColorProfile(copyFrom.backColor);
+        shoulderColor = new ColorProfile(copyFrom.shoulderColor);
         left = copyFrom.left;
         right = copyFrom.right;
         back = copyFrom.back;
