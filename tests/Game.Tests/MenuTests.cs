@@ -125,9 +125,10 @@ public class MenuTests
     {
         TestGame.Start("SceneTitle");
         TestGame.Play("wait 1s; click ButtonOptions; click ButtonOptionsGameplay; wait 5; click OptionSkipIntroNext; wait 10; click OptionAllowCancelsPrev; wait 10");
-        TestGame.Play("click OptionLanguageNext; type OptionCameraDistanceInput 1.25");
+        TestGame.Play("click OptionSDModeNext; click OptionLanguageNext; type OptionCameraDistanceInput 1.25");
         Assert.True(Settings.SkipIntros);
         Assert.False(Settings.AllowCancels);
+        Assert.Equal(1, PlayerPrefs.GetInt("Settings.SDMode"));
         Assert.Equal(1.25f, Settings.CameraDistanceModifier, 3);
         Assert.Equal(1, PlayerPrefs.GetInt("Settings.indexLanguage"));
         Assert.Equal("Japanese", PlayerPrefs.GetString("Settings.language"));
@@ -136,6 +137,7 @@ public class MenuTests
         TestGame.Play("wait 1s; click ButtonOptions; click ButtonOptionsGameplay; wait 5");
         Assert.Equal("On", Label("OptionSkipIntroValue"));
         Assert.Equal("Off", Label("OptionAllowCancelsValue"));
+        Assert.Equal("On", Label("OptionSDModeValue"));
         Assert.Equal("Japanese", Label("OptionLanguageValue"));
         TestGame.Play("click ButtonOptionsControls; wait 5; click BindBoostButton; wait 5");
         Assert.Equal("Boost に割り当てるキーを押してください", Label("PollMessage"));

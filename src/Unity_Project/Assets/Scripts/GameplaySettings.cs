@@ -51,6 +51,7 @@ public class GameplaySettings : MonoBehaviour {
         optionLanguage.SetIndex(tempSettings.indexLanguage);
         optionOutline.SetIndex(tempSettings.indexOutline);
         optionAllowCancels.SetIndex(tempSettings.indexAllowCancels);
+        optionSDMode.SetIndex(tempSettings.indexSDMode);
     }
     
     void OnChangeSkipIntro(int index, int value) {
@@ -114,6 +115,7 @@ public class GameplaySettings : MonoBehaviour {
     }
     
     void OnChangeSDMode(int index, int value) {
+        tempSettings.indexSDMode = index;
         tempSettings.SaveToPrefs();
     }
     
