@@ -123,6 +123,8 @@ public class WeaponTests
         TestGame.Play($"press {P1} UseWeaponRight; wait 1s");
         Assert.True(Match.Health(2) < hp);
         Assert.Equal(3, Duel.Arm(1, Right).Get<WeaponAmmunition>().ammoLeft);
+        Duel.Arm(1, Left).Get<WeaponAmmunition>().ammoLeft = 0;
+        Assert.True(Match.Mech(1).GetComponent<PlayerWeapon>().AI_HasAnyAmmoLeft());
 
         Duel.Start(new[] { "Weapon_AutoRifle", "Weapon_Autogun", null, null }, Unarmed);
         hp = Match.Health(2);

@@ -1240,18 +1240,15 @@ public class PlayerWeapon : MonoBehaviour
 
 	public bool AI_HasAnyAmmoLeft()
 	{
-		bool result = true;
+		bool result = false;
 
 		for (int i = 0; i < rangedWeaponPool.Count; i++)
 		{
 			WeaponAmmunition ammo = rangedWeaponPool[i].GetComponent<WeaponAmmunition>();
 
-			if (ammo != null)
+			if (ammo == null || !ammo.Empty || ammo.IsReloadable)
 			{
-				if (ammo.Empty && !ammo.IsReloadable)
-				{
-					result = false;
-				}
+				result = true;
 			}
 		}
 
